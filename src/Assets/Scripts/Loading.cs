@@ -1,0 +1,31 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LoadingScene : MonoBehaviour
+{
+    public GameObject gameAdvice;
+    public GameObject gameIdea;
+    void Start()
+    {
+        StartCoroutine(ShowGameAdvice());
+    }
+
+    IEnumerator ShowGameAdvice()
+    {
+        yield return new WaitForSeconds(1.2f);
+        gameAdvice.SetActive(false);
+        StopCoroutine(ShowGameAdvice());
+        StartCoroutine(ShowGameIdea());
+    }
+    IEnumerator ShowGameIdea()
+    {
+        SceneManager.LoadScene(1);
+        yield return new WaitForSeconds(1f);
+        gameIdea.SetActive(false);
+        
+        StopCoroutine(ShowGameIdea());
+    }
+
+}

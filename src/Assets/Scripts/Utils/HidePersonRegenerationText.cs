@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HidePersonRegenerationText : MonoBehaviour
+{
+    void HideText()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,70 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MiJing : MonoBehaviour
+{
+    int mjIndex;
+    int startYear, intervalYear, eventIndex;
+    public Button EntryButton;
+    public Button RefreshButton;
+    public Text OpenTime;
+    // Start is called before the first frame update
+    void Start()
+    {
+        RefreshEntryButton();
+        RefreshButton.onClick.AddListener(() =>
+        {
+            RefreshEntryButton();
+
+        });
+    }
+
+    void RefreshEntryButton()
+    {
+        string name = gameObject.name;
+        mjIndex = System.Convert.ToInt32(name.Substring(6, 3));
+        startYear = System.Convert.ToInt32(name.Substring(9, 4));
+        intervalYear = System.Convert.ToInt32(name.Substring(13, 3));
+        eventIndex = System.Convert.ToInt32(name.Substring(16, 3));
+
+        int nextOpenYear = startYear;
+        int currOpenYear = EventData.GetInstance().MiJingTimes[mjIndex];
+        long[] arr = TimeController.instance.GetCurrentTimeStringArr();
+        while(nextOpenYear < arr[0] + 1)
+        {
+            nextOpenYear += intervalYear;
+        }
+            OpenTime.text = nextOpenYear + "年";
+        
+        if (arr[0] + 1 == nextOpenYear && currOpenYear != nextOpenYear)
+        {
+            //进入游玩, 判断是否满足条件
+            Event currEvent = EventData.GetInstance().eventList[eventIndex];
+            int currField = Person.GetInstance().fieldIndex;
+
+            if (currField >= currEvent.minField && currField <= currEvent.maxField)
+            {
+                EntryButton.interactable = true;
+
+            }
+            else 
+            {
+                EntryButton.interactable = false;
+
+            }
+        }
+        else
+            EntryButton.interactable = false;
+
+        EntryButton.onClick.RemoveAllListeners();
+        EntryButton.onClick.AddListener(() =>{
+
+            WorldController.instance.OpenEventPanel(eventIndex, true);
+            EntryButton.interactable = false;
+
+            EventData.GetInstance().MiJingTimes[mjIndex] = nextOpenYear;
+            OpenTime.text = (nextOpenYear + intervalYear) + "年";
+        });
+
+    }
+}

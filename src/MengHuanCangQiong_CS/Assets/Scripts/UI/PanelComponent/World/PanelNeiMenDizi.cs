@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+public class PanelNeiMenDizi : MonoBehaviour
+{
+    GameObject NeiMenDiZis;
+    Toggle[] DiZiToggles;
+
+    public GameObject DiZiDetailPanel;
+    public Text DiZiname;
+    public Image DiZiimage;
+    public Text Likability;
+    public Button QieCuoButton;
+    private void OnEnable()
+    {
+        NeiMenDiZis = transform.Find("bg/Content/ShowPart/NeiMenDiZis").gameObject;
+        DiZiToggles = NeiMenDiZis.GetComponentsInChildren<Toggle>();
+        List<Enemy> eList = new List<Enemy>();
+        Enemy[] arr1 = EnemyData.GetInstance().NeiMenDiZiArr;
+        Enemy[] arr2 = EnemyData.GetInstance().NeiMenDiZiJingYingArr;
+        foreach (Enemy e in arr2)
+        {
+            eList.Add(e);
+        }
+        foreach (Enemy e in arr1)
+        {
+            eList.Add(e);
+        }
+        for(int i = 0; i < DiZiToggles.Length; i++)
+        {
+            int temp = i;
+            DiZiToggles[i].GetComponentInChildren<Text>().text = eList[i].enemyName;
+            DiZiToggles[i].onValueChanged.AddListener(delegate (bool b) { ShowDetailPanel(eList[temp]); });
+        }
+    }
+    void ShowDetailPanel(Enemy ene)
+    {
+        DiZiDetailPanel.SetActive(true);
+        DiZiname.text = ene.enemyName;
+        DiZiimage.sprite = Resources.Load<Sprite>(ene.enemySprite);
+        QieCuoButton.onClick.RemoveAllListeners();
+        QieCuoButton.onClick.AddListener(delegate () { PersonController.instance.ShowFightPanel();FightController.instance.BeginFight(ene,false); });
+    }
+}
