@@ -26,7 +26,7 @@ public class ConsumeSlot : MonoBehaviour
     public void ClickSlot()
     {
         //装备武器
-        if (slotItem.variety == Variety.wuqi && slotItem.secondVariety == SecondVariety.one)
+        if (slotItem.variety == Variety.WuQi && slotItem.secondVariety == SecondVariety.one)
         {
             if (isUsing == true)
             {

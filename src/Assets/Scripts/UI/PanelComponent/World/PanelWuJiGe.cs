@@ -234,7 +234,7 @@ public class PanelWuJiGe : MonoBehaviour
         this.RareLevel.text = ItemController.rareArr[(int)item.variety][(int)item.rareLevel];
         this.SecondVariety.text = ItemController.varietyArr[(int)item.variety][(int)item.secondVariety];
 
-        if (item.wuQivariety != WuQiVariety._none)
+        if (item.wuQivariety != WuQivariety._none)
         {
             WuQiVarietyText.SetActive(true);
             WuQiVarietyText.transform.Find("Image/WuQiVariety").GetComponent<Text>().text = ItemController.WuQiVariety[(int)item.wuQivariety];
