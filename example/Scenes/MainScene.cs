@@ -1,12 +1,50 @@
 // The main scene (build index 1, 2 and 3): every panel and object the scripts look up or bind.
+// Each part of the screen is built in its own file; the tab panels hold the controllers and wake at
+// load, then only the world tab stays shown, as the bottom menu's buttons would leave it.
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static partial class MainScene
 {
+    private static readonly string[] Tabs = { "panelWorld", "panelSect", "panelPerson", "panelStorage", "panelCultivation", "panelExpand" };
+    private static readonly string[] Selects = { "SelectWorld", "SelectSect", "SelectPerson", "SelectStorage", "SelectCultivation", "SelectExpand" };
+    private static readonly string[] Labels = { "世界", "宗门", "人物", "储物", "修炼", "扩展" };
+
     public static void Build()
     {
-        GameObject canvas = Kit.Obj(null, "Canvas");
+        Transform canvas = Kit.Obj(null, "Canvas").transform;
+        BuildShell(canvas);
+        foreach (string tab in Tabs)
+        {
+            Kit.Obj(canvas, tab);
+        }
+        BuildWorld(canvas);
+        BuildSect(canvas);
+        BuildPerson(canvas);
+        BuildStorage(canvas);
+        BuildCultivation(canvas);
+        BuildExpand(canvas);
+        BuildFight(canvas);
+        BuildStart(canvas);
+        // 底部菜单：每个按钮显示自己的界面，隐藏其他界面
+        BottomMenu menu = Kit.Node<BottomMenu>(canvas, "BottomMenu");
+        for (int i = 0; i < Tabs.Length; i++)
+        {
+            Button tab = Kit.Btn(menu.transform, "Tabs/" + Selects[i].Substring(6), Labels[i]);
+            for (int j = 0; j < Tabs.Length; j++)
+            {
+                Kit.Hook(tab.onClick, canvas.Find(Tabs[j]).gameObject, "SetActive", i == j);
+            }
+            Kit.Hook(tab.onClick, menu, Selects[i]);
+        }
         Kit.BindAll();
+        SceneManager.sceneLoaded = (scene, mode) =>
+        {
+            for (int j = 1; j < Tabs.Length; j++)
+            {
+                canvas.Find(Tabs[j]).gameObject.SetActive(false);
+            }
+        };
     }
 }
