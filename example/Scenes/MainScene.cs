@@ -15,18 +15,19 @@ public static partial class MainScene
     {
         Transform canvas = Kit.Obj(null, "Canvas").transform;
         BuildShell(canvas);
+        BuildStart(canvas);
         foreach (string tab in Tabs)
         {
             Kit.Obj(canvas, tab);
         }
         BuildWorld(canvas);
+        BuildCity(canvas);
         BuildSect(canvas);
         BuildPerson(canvas);
         BuildStorage(canvas);
         BuildCultivation(canvas);
         BuildExpand(canvas);
         BuildFight(canvas);
-        BuildStart(canvas);
         // 底部菜单：每个按钮显示自己的界面，隐藏其他界面
         BottomMenu menu = Kit.Node<BottomMenu>(canvas, "BottomMenu");
         for (int i = 0; i < Tabs.Length; i++)
