@@ -613,7 +613,7 @@ public class ItemController : MonoBehaviour
         Person person = Person.GetInstance();
         int[] lingshi = GetLingShiArr();
         int[] lingshi2 = new int[4];
-        long tempAmount = lingshi[0] * 10000000000L + lingshi[1] * 1000000L + lingshi[2] * 1000 + lingshi[3];
+        long tempAmount = lingshi[0] * 10000000000L + lingshi[1] * 1000000L + lingshi[2] * 1000L + lingshi[3];
         long tempAmount2 = ifAdd ? tempAmount + amount : tempAmount - amount;
         lingshi2[0] = (int)(tempAmount2 / 10000000000);
         lingshi2[1] = (int)((tempAmount2 - lingshi2[0] * 10000000000) / 1000000);
