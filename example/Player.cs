@@ -22,6 +22,13 @@ public static class Player
     // 路径：完整场景路径，或其唯一的结尾；可见的优先
     public static GameObject Find(string path)
     {
+        int hash = path.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int n))
+        {
+            GameObject first = Find(path.Substring(0, hash));
+            List<GameObject> same = AllObjects().FindAll(go => go.activeInHierarchy && Kit.PathOf(go) == Kit.PathOf(first));
+            return n >= 1 && n <= same.Count ? same[n - 1] : throw new ArgumentException("no object at " + path);
+        }
         List<GameObject> matches = AllObjects().FindAll(go =>
         {
             string full = Kit.PathOf(go);
@@ -169,14 +176,6 @@ public static class Player
             return true;
         }
         string rest = words.Length > 1 ? words[1].Trim() : null;
-        if (words[0] == "show")
-        {
-            foreach (KeyValuePair<string, string> line in Screen(rest))
-            {
-                output(line.Key + ": " + line.Value);
-            }
-            return true;
-        }
         if (words[0] == "quit")
         {
             Engine.Call(Application.Quit);
@@ -187,6 +186,12 @@ public static class Player
         {
             switch (words[0])
             {
+                case "show":
+                    foreach (KeyValuePair<string, string> line in Screen(rest))
+                    {
+                        output(line.Key + ": " + line.Value);
+                    }
+                    return true;
                 case "click":
                     Click(rest);
                     break;

@@ -1,8 +1,7 @@
 // The main scene (build index 1, 2 and 3): every panel and object the scripts look up or bind.
 // Each part of the screen is built in its own file; the tab panels hold the controllers and wake at
-// load, then only the world tab stays shown, as the bottom menu's buttons would leave it.
+// load (Awake, OnEnable, Start), then only the world tab stays shown.
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static partial class MainScene
@@ -39,13 +38,26 @@ public static partial class MainScene
             }
             Kit.Hook(tab.onClick, menu, Selects[i]);
         }
-        Kit.BindAll();
-        SceneManager.sceneLoaded = (scene, mode) =>
+        ShowWorldTabOnly show = canvas.gameObject.AddComponent<ShowWorldTabOnly>();
+        show.hidden = new GameObject[Tabs.Length - 1];
+        for (int j = 1; j < Tabs.Length; j++)
         {
-            for (int j = 1; j < Tabs.Length; j++)
-            {
-                canvas.Find(Tabs[j]).gameObject.SetActive(false);
-            }
-        };
+            show.hidden[j - 1] = canvas.Find(Tabs[j]).gameObject;
+        }
+        Kit.BindAll();
+    }
+}
+
+// 各个界面在载入时醒来，第一帧的 Start 之后只留世界界面
+public class ShowWorldTabOnly : MonoBehaviour
+{
+    public GameObject[] hidden;
+
+    private void Start()
+    {
+        foreach (GameObject panel in hidden)
+        {
+            panel.SetActive(false);
+        }
     }
 }

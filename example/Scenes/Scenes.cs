@@ -20,7 +20,6 @@ public static class Scenes
         Kit.Txt(canvas.transform, "gameAdvice", "抵制不良游戏，拒绝盗版游戏。注意自我保护，谨防受骗上当。适度游戏益脑，沉迷游戏伤身。合理安排时间，享受健康生活。");
         Kit.Txt(canvas.transform, "gameIdea", "梦幻苍穹");
         canvas.AddComponent<LoadingScene>();
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded = null;
         Kit.BindAll();
     }
 }

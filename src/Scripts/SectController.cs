@@ -185,7 +185,7 @@ public class SectController : MonoBehaviour
                 }
                 LevelUpRewardPanel.SetActive(true);
                 LevelUpRewardPanel.transform.Find("bg/Conversation/Text").GetComponent<Text>().text = "恭喜师弟成功晋阶" + phase + ",门内传令晋升你为" + person.roleRankArr[2 + i] + ",特令我前来给师弟送上晋升奖励";
-                Image[] Rewards = LevelUpRewardPanel.transform.Find("bg/RewardItems").GetComponentsInChildren<Image>();
+                Image[] Rewards = LevelUpRewardPanel.transform.Find("bg/RewardItems").GetComponentsInChildren<Image>(true);
                 for (int j = 0; j < Rewards.Length; j++)
                 {
                     if (itemList[i].Count > j)

@@ -593,7 +593,7 @@ public class WorldController : MonoBehaviour
         if (conver.str.IndexOf("Reward") > -1)
         {
             RewardPanel.SetActive(true);
-            Image[] imageArr = RewardPanel.transform.Find("Image/RewardItems").GetComponentsInChildren<Image>();
+            Image[] imageArr = RewardPanel.transform.Find("Image/RewardItems").GetComponentsInChildren<Image>(true);
             int number = Convert.ToInt32(question.text.Substring(6, 4));
             if (number >= 1000)
             {

@@ -150,10 +150,6 @@ namespace UnityEngine
                     Activate(root);
                 }
             }
-            if (SceneManagement.SceneManager.sceneLoaded != null)
-            {
-                Call(() => SceneManagement.SceneManager.sceneLoaded(SceneManagement.SceneManager.GetActiveScene(), SceneManagement.LoadSceneMode.Single));
-            }
         }
 
         private static List<Behaviour> LiveBehaviours()
@@ -493,22 +489,13 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    using UnityEngine.Events;
-
     public struct Scene
     {
         public int buildIndex { get; internal set; }
     }
 
-    public enum LoadSceneMode
-    {
-        Single
-    }
-
     public static class SceneManager
     {
-        // 场景载入后（OnEnable 之后、Start 之前）调用
-        public static UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         // 在帧末载入（宿主为每个序号登记了场景构建）
         public static void LoadScene(int sceneBuildIndex)

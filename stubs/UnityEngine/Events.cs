@@ -3,14 +3,13 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
     public delegate void UnityAction<T0>(T0 arg0);
-
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public abstract class UnityEventBase
     {
@@ -69,7 +68,7 @@ namespace UnityEngine.Events
                 }
                 catch (TargetInvocationException e)
                 {
-                    throw e.InnerException;
+                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 }
             }
         }
