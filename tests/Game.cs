@@ -62,7 +62,7 @@ public abstract class Game : IDisposable
         Click("SkipButton1");
         Wait(0.1f);
         Type("inputName", name);
-        Click("InputName/ConfirmButton");
+        Click("ConfirmName");
         Click("BeginStory2");
         Click("SkipButton2");
         Wait(0.1f);
