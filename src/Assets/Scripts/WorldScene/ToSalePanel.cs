@@ -104,6 +104,7 @@ public class ToSalePanel : MonoBehaviour
     private void OnEnable()
     {
         RefreshItemsByVariety();
+        ShowRemainLingShiAmount();
     }
 
     void RefreshItemsByVariety()
@@ -139,7 +140,7 @@ public class ToSalePanel : MonoBehaviour
         saleTotal = 0;
         Toggle[] toggsInSalePart = transform.Find("bg/SaleArea/ShowPart/GameObject").gameObject.GetComponentsInChildren<Toggle>();
 
-        for (int i = 0; i < toggsInSalePart.Length; i++) {
+        for (int i = 0; i < toggsInSalePart.Length && i < infoList.Count; i++) {
             Text SaleNum = toggsInSalePart[i].transform.parent.Find("SaleNum").GetComponent<Text>();
             saleTotal += (System.Convert.ToInt64(SaleNum.text) * infoList[i].item.salePrice) * ItemController.LingShiKind[infoList[i].item.lingshiKind];
 
