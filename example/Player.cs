@@ -43,8 +43,9 @@ public static class Player
         {
             return matches[0];
         }
-        if (visible.Count > 1)
+        if (visible.Count > 1 || visible.Count == 0 && matches.Count > 1)
         {
+            visible = visible.Count > 0 ? visible : matches;
             throw new ArgumentException("ambiguous path: " + path + " (" + string.Join(", ", visible.Take(5).Select(Kit.PathOf)) + ")");
         }
         throw new ArgumentException("no object at " + path);

@@ -81,7 +81,7 @@ public class CityTests : Game
         Assert.Equal("筑基丹", Text("DescriptionPanel/Description/itemName"));
         Assert.Equal("二品丹药", Text("Description/RareLevel"));
         Assert.Equal("晋阶丹药", Text("Description/SecondVariety"));
-        Assert.False(Visible("DescriptionPanel/Description/WuQiVarietyText"));
+        Assert.False(Visible("ToBuyPanel/DescriptionPanel/Description/WuQiVarietyText"));
 
         Toggle(Buy + "Tabs/WuQi");
         Assert.False(Visible(Buy + "DanYaoPanel"));
@@ -89,7 +89,7 @@ public class CityTests : Game
         Assert.Equal("玄铁盾", Text("Description/itemName"));
         Assert.Equal("高阶法器", Text("Description/RareLevel"));
         Assert.Equal("防御武器", Text("Description/SecondVariety"));
-        Assert.True(Visible("DescriptionPanel/Description/WuQiVarietyText"));
+        Assert.True(Visible("ToBuyPanel/DescriptionPanel/Description/WuQiVarietyText"));
         Assert.Equal("防", Text("WuQiVarietyText/Image/WuQiVariety"));
         Toggle(Buy + "WuQiPanel/Line1/Buy");
         Assert.Equal(1, Held("玄铁盾"));
