@@ -674,7 +674,7 @@ public class PersonController : MonoBehaviour
         Person person = Person.GetInstance();
         for (int i = 0; i < person.storageList.Count; i++)
         {
-            if (person.storageList[i].item.variety == Variety.GongFa && (person.storageList[i].item.itsWuJi == person.gongfaUsing.wuji))
+            if (person.storageList[i].item.variety == Variety.GongFa && person.storageList[i].item.itsWuJi.wujiName.Equals(person.gongfaUsing.wuji.wujiName))
             {
                 person.storageList[i].item.canSale = true;
                 break;

@@ -219,7 +219,7 @@ public class ItemController : MonoBehaviour
     {
         if (item.variety == Variety.WuQi)
         {
-            if (Person.GetInstance().WuQiFirst == item)
+            if (Person.GetInstance().WuQiFirst != null && Person.GetInstance().WuQiFirst.itemName.Equals(item.itemName))
             {
                 Person.GetInstance().WuQiFirst = null;
                 Person.GetInstance().shenshiLeft += item.needSpirit;
