@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using Xunit;
 
 // 定安城天机阁：购买、出售、消息
@@ -166,9 +167,9 @@ public class CityTests : Game
         Assert.False(Visible(Lines + "Line0"));
         Assert.Equal("0", Text(Sale + "HuoBiD"));
 
-        // 武器：手持的青锋剑卖出后收起，神识归还
+        // 武器：手持的青锋剑（如读档后，是另一份副本）卖出后收起，神识归还
         Person per = Person.GetInstance();
-        per.WuQiFirst = Storage().Find(i => i.item.itemName == "青锋剑").item;
+        per.WuQiFirst = JsonConvert.DeserializeObject<Item>(JsonConvert.SerializeObject(Items.Get("青锋剑")));
         per.shenshiLeft -= per.WuQiFirst.needSpirit;
         int shenshi = per.shenshiLeft;
         Toggle(Sale + "Tabs/WuQi");
