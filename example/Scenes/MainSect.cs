@@ -157,10 +157,12 @@ public static partial class MainScene
         Kit.Btn(g, "FightButton", "比赛");
         Button next = Kit.Btn(g, "NextStageButton", "进入三十二强");
         Kit.Hook(next.onClick, inGroup, "SetActive", false);
+        Kit.Hook(next.onClick, next.gameObject, "SetActive", false);
         next.gameObject.SetActive(false);
         Button stop = Kit.Btn(g, "StopStageButton", "小组赛未出线，离开");
         Kit.Hook(stop.onClick, inGroup, "SetActive", false);
         Kit.Hook(stop.onClick, competition, "SetActive", false);
+        Kit.Hook(stop.onClick, stop.gameObject, "SetActive", false);
         stop.gameObject.SetActive(false);
 
         // 三十二强：56 个选手文字（32、16、8），然后 Record（从 "1" 开始）

@@ -353,6 +353,8 @@ public class PanelBuGaoGuangChang : MonoBehaviour
 
             fightButton.gameObject.SetActive(false);
 
+            UnityEngine.Events.UnityAction showNextStage = () =>
+            {//第七场的结果记入排名之后，再看是否小组第一
             if (pointArr[0].enemy.enemyName.Equals(Person.GetInstance().personName)){
                 nextButton.gameObject.SetActive(true);
                 stopButton.gameObject.SetActive(false);
@@ -368,6 +370,9 @@ public class PanelBuGaoGuangChang : MonoBehaviour
                 nextButton.gameObject.SetActive(false);
                 stopButton.gameObject.SetActive(true);
             }
+            };
+            FightVictoryButton.onClick.AddListener(showNextStage);
+            FightDefeatButton.onClick.AddListener(showNextStage);
         }
     }
 
@@ -629,7 +634,7 @@ public class PanelBuGaoGuangChang : MonoBehaviour
 
             PersonController.instance.ShowFightPanel();
 
-            FightController.instance.BeginFight(players3[1], false);
+            FightController.instance.BeginFight(players3[0], false);
 
             FightVictoryButton.onClick.AddListener(() =>
             {
@@ -658,13 +663,14 @@ public class PanelBuGaoGuangChang : MonoBehaviour
             }
             );
 
-            if (players3[0].enemyHuDun * players3[0].firstAttack > players15[2].enemyHuDun * players3[2].firstAttack)
+            if (players3[1].enemyHuDun * players3[1].firstAttack > players3[2].enemyHuDun * players3[2].firstAttack)
             {
-                playerArr[13].text = players3[0].enemyName;
+                playerArr[13].text = players3[1].enemyName;
             }
             else
             {
-                playerArr[13].text = players15[2].enemyName;
+                playerArr[13].text = players3[2].enemyName;
+                players3[1] = players3[2];//决赛的对手为另一半区的胜者
             }
 
         }
