@@ -301,7 +301,7 @@ namespace UnityEngine
             }
         }
 
-        public static void SendMessage(GameObject go, string message)
+        internal static void SendMessage(GameObject go, string message)
         {
             foreach (Component c in go.components.ToArray())
             {

@@ -28,11 +28,6 @@ namespace UnityEngine.Events
             persistent.Add(new Persistent { target = target, method = method, args = args });
         }
 
-        public int GetPersistentEventCount()
-        {
-            return persistent.Count;
-        }
-
         protected void InvokePersistent(object dynamicArg, bool hasArg)
         {
             foreach (Persistent p in persistent.ToArray())
