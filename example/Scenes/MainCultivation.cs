@@ -38,7 +38,7 @@ public static partial class MainScene
             Kit.Btn(unit, "Sub", "-", timeChoose, "Substract" + units[i] + "InputField");
         }
         Kit.Btn(xiuLianPanel.transform, "StartXiuLian", "开始修炼", timeChoose, "ShowConfirmDialog");
-        Kit.Hook(Kit.Btn(xiuLianPanel.transform, "Close", "关闭").onClick, xiuLianPanel, "SetActive", false);
+        Kit.Btn(xiuLianPanel.transform, "Close", "关闭", xiuLianPanel, "SetActive", false);
 
         // 修炼确认框：bg/XiuLianHours 为修炼的时辰数（PersonController.ShowLingQiAddToField 读取）
         GameObject dialog = Kit.Obj(xiuLianPanel.transform, "ConfirmXiuLianDialog", false);

@@ -35,8 +35,7 @@ public static partial class MainScene
             Image notPanel = Kit.Node<Image>(item.transform, "NotPanel", false);
             Kit.Txt(notPanel.transform, "Text", "未达成");
         }
-        Button achievementClose = Kit.Btn(achievement.transform, "Close", "关闭");
-        Kit.Hook(achievementClose.onClick, achievement.gameObject, "SetActive", false);
+        Kit.Btn(achievement.transform, "Close", "关闭", achievement.gameObject, "SetActive", false);
         Kit.Btn(expand, "AchievementButton", "成就", achievement.gameObject, "SetActive", true);
 
         // 记忆：每一世一个开关
@@ -49,8 +48,7 @@ public static partial class MainScene
         }
         Kit.Txt(memory.transform, "MemoryText");
         Kit.Btn(memory.transform, "CopyButton", "复制");
-        Button memoryClose = Kit.Btn(memory.transform, "Close", "关闭");
-        Kit.Hook(memoryClose.onClick, memory.gameObject, "SetActive", false);
+        Kit.Btn(memory.transform, "Close", "关闭", memory.gameObject, "SetActive", false);
         Kit.Btn(expand, "MemoryButton", "记忆", memory.gameObject, "SetActive", true);
     }
 }

@@ -47,7 +47,7 @@ public static partial class MainScene
         Kit.Txt(details, "ShenShiTotalPercent");
         Kit.Txt(details, "ShenShiFieldPercent", "10%");
         Kit.Txt(details, "ShenHunWuJiPercent", "0%");
-        Kit.Hook(Kit.Btn(details, "Close", "关闭").onClick, details.gameObject, "SetActive", false);
+        Kit.Btn(details, "Close", "关闭", details.gameObject, "SetActive", false);
 
         // 武技：种类（全部、攻击、防御）与稀有度（全部、人阶低级……帝阶高级）的筛选，武技格子
         ToggleGroup kinds = Kit.Node<ToggleGroup>(panel, "WuJi/ChooseVariety");
@@ -81,7 +81,7 @@ public static partial class MainScene
         Kit.Btn(next, "LevelUpButton", "升级", person, "WuJiLevelUpAndRefreshPanel");
         Kit.Btn(wuji, "isFirstButton", "设为起手武技", person, "SetWuJiFirst");
         Kit.Btn(wuji, "isToFightButton", "设为出战", person, "ShowConfirmSetToFightDialog");
-        Kit.Hook(Kit.Btn(wuji, "Close", "关闭").onClick, wuji.gameObject, "SetActive", false);
+        Kit.Btn(wuji, "Close", "关闭", wuji.gameObject, "SetActive", false);
 
         // 出战顺序：第一至第六位（PersonController.Awake 给这些开关加监听）
         Transform toFight = Kit.Obj(panel, "ConfirmSetToFightDialog", false).transform;
@@ -98,7 +98,7 @@ public static partial class MainScene
 
         // 功法
         GameObject notFound = Kit.Txt(panel, "GongFaNotFoundPanel", "尚未修炼任何功法", false).gameObject;
-        Kit.Hook(Kit.Btn(notFound.transform, "Close", "关闭").onClick, notFound, "SetActive", false);
+        Kit.Btn(notFound.transform, "Close", "关闭", notFound, "SetActive", false);
         Transform gongfa = Kit.Obj(panel, "GongFaDetailPanel", false).transform;
         Kit.Node<Image>(gongfa, "GongFaImage");
         Kit.Txt(gongfa, "GongFaName");
@@ -115,7 +115,7 @@ public static partial class MainScene
         Kit.Txt(gongfa, "IncreaseLingQiPercent");
         Kit.Txt(gongfa, "IncreaseLevelUpPercent");
         Kit.Btn(gongfa, "AbandonGongFaButton", "散功", person, "ShowConfirmAbandonGongFaDialog");
-        Kit.Hook(Kit.Btn(gongfa, "Close", "关闭").onClick, gongfa.gameObject, "SetActive", false);
+        Kit.Btn(gongfa, "Close", "关闭", gongfa.gameObject, "SetActive", false);
         GameObject abandon = Kit.Txt(panel, "ConfirmAbandonGongFaDialog", "散功后修为大减，确定要散去当前主修功法吗？", false).gameObject;
         Button abandonConfirm = Kit.Btn(abandon.transform, "Confirm", "确定");
         Kit.Hook(abandonConfirm.onClick, abandon, "SetActive", false);
@@ -125,7 +125,7 @@ public static partial class MainScene
 
         // 提示框：自身的文字即提示内容
         GameObject alert = Kit.Txt(panel, "AlertDialog", "", false).gameObject;
-        Kit.Hook(Kit.Btn(alert.transform, "Close", "确定").onClick, alert, "SetActive", false);
+        Kit.Btn(alert.transform, "Close", "确定", alert, "SetActive", false);
 
         // 武技格子预制体
         GameObject slot = new GameObject("WuJiSlot");

@@ -34,7 +34,7 @@ public static partial class MainScene
         Kit.Txt(yuPai.transform, "YuPaiName");
         Kit.Txt(yuPai.transform, "YuPaiRole");
         Kit.Txt(yuPai.transform, "YuPaiPoints");
-        SectClose(yuPai, "Close");
+        Kit.Btn(yuPai.transform, "Close", "关闭", yuPai, "SetActive", false);
 
         // 晋升奖励：bg/Conversation/Text、bg/RewardItems 下每件奖励一个 Image（Name、Num）、bg/Answer
         GameObject levelUp = Kit.Obj(s, "LevelUpRewardPanel", false);
@@ -50,7 +50,7 @@ public static partial class MainScene
 
         GameObject notOpen = Kit.Obj(s, "NotOpenYetPanel", false);
         Kit.Txt(notOpen.transform, "Text", "尚未开放，敬请期待");
-        SectClose(notOpen, "Close");
+        Kit.Btn(notOpen.transform, "Close", "关闭", notOpen, "SetActive", false);
 
         BuildSectBoard(s);
         BuildSectWuJiGe(s);
@@ -64,7 +64,7 @@ public static partial class MainScene
         Kit.Txt(jiMing.transform, "bg/Caption", "集命弟子");
         Kit.Btn(jiMing.transform, "bg/Content/CaiJiLingCao", "集命：采集灵草");
         Kit.Btn(jiMing.transform, "bg/Content/JiaoMieLangQun", "集命：剿灭狼群");
-        SectClose(jiMing, "bg/Close");
+        Kit.Btn(jiMing.transform, "bg/Close", "关闭", jiMing, "SetActive", false);
     }
 
     // 布告广场：宗门任务与宗门大比
@@ -75,7 +75,7 @@ public static partial class MainScene
         Transform bg = Kit.Obj(panel.transform, "bg").transform;
         Kit.Set(board, "RewardList", Items.List("筑基丹", "凝金丹", "结婴丹"));
         Kit.Txt(bg, "Caption", "布告广场");
-        SectClose(panel, "bg/Close");
+        Kit.Btn(panel.transform, "bg/Close", "关闭", panel, "SetActive", false);
 
         Kit.Btn(bg, "Competition/Competition1", "大比奖励");
         Kit.Btn(bg, "Competition/AttendCompetition1", "参加外门大比");
@@ -85,7 +85,7 @@ public static partial class MainScene
         GameObject rewardInfo = Kit.Obj(bg, "RewardInfoPanel", false);
         Kit.Txt(rewardInfo.transform, "Text", "外门大比：第一名 筑基丹×3、贡献点8000；第二名 筑基丹×1、贡献点4000；四强 筑基丹×1、贡献点2000；八强 凝金丹×6、贡献点1200；十六强、三十二强 凝金丹×3、贡献点400\n"
             + "内门大比：第一名 结婴丹×2、贡献点16000；第二名 结婴丹×1、贡献点12000；四强 结婴丹×1、贡献点6000；八强 凝金丹×40、贡献点4000；十六强、三十二强 凝金丹×20、贡献点2000");
-        SectClose(rewardInfo, "Close");
+        Kit.Btn(rewardInfo.transform, "Close", "关闭", rewardInfo, "SetActive", false);
 
         // 宗门任务：14 行，每行三个文字（任务、等级要求、按钮上的字）和一个按钮
         Kit.Txt(bg, "SectTask/Header", "任务    耗时    贡献点    成功率");
@@ -99,14 +99,14 @@ public static partial class MainScene
         GameObject confirm = Kit.Obj(bg, "SectTask/ConfirmPanel", false);
         Kit.Txt(confirm.transform, "Info/ConfirmInfo");
         Kit.Btn(confirm.transform, "Info/ConfirmButton", "确认");
-        Button cancel = SectClose(confirm, "Info/Cancel", "取消");
+        Button cancel = Kit.Btn(confirm.transform, "Info/Cancel", "取消", confirm, "SetActive", false);
         GameObject levelNotEnough = Kit.Obj(confirm.transform, "LevelNotEnough", false);
         Kit.Txt(levelNotEnough.transform, "Text", "你的宗门身份不足，无法接取此任务");
-        Button levelClose = SectClose(levelNotEnough, "Close");
+        Button levelClose = Kit.Btn(levelNotEnough.transform, "Close", "关闭", levelNotEnough, "SetActive", false);
         Kit.Hook(levelClose.onClick, confirm, "SetActive", false);
         GameObject result = Kit.Obj(confirm.transform, "Result", false);
         Kit.Txt(result.transform, "ResultInfo");
-        Button resultClose = SectClose(result, "Close", "确定");
+        Button resultClose = Kit.Btn(result.transform, "Close", "确定", result, "SetActive", false);
         Kit.Hook(resultClose.onClick, confirm, "SetActive", false);
         Kit.Hook(cancel.onClick, levelNotEnough, "SetActive", false);
         Kit.Hook(cancel.onClick, result, "SetActive", false);
@@ -116,11 +116,11 @@ public static partial class MainScene
         Transform c = competition.transform;
         Kit.Btn(c, "ChooseWay/WaiMen", "外门大比");
         Kit.Btn(c, "ChooseWay/NeiMen", "内门大比");
-        SectClose(competition, "Leave", "离开");
+        Kit.Btn(competition.transform, "Leave", "离开", competition, "SetActive", false);
         Kit.Txt(c, "whichRanking", "", false);
         GameObject levelNotMatch = Kit.Obj(c, "LevelNotMatch", false);
         Kit.Txt(levelNotMatch.transform, "Info");
-        SectClose(levelNotMatch, "Close");
+        Kit.Btn(levelNotMatch.transform, "Close", "关闭", levelNotMatch, "SetActive", false);
 
         // 抽签：第一个按钮
         GameObject chouQian = Kit.Obj(c, "ChouQian", false);
@@ -202,7 +202,7 @@ public static partial class MainScene
         Kit.Btn(panel.transform, "GetRewardButton", "领取奖励");
         GameObject confirm = Kit.Obj(panel.transform, "ConfirmReward", false);
         Kit.Txt(confirm.transform, "Text", "奖励已放入储物袋");
-        Button ok = SectClose(confirm, "OK", "确定");
+        Button ok = Kit.Btn(confirm.transform, "OK", "确定", confirm, "SetActive", false);
         Kit.Hook(ok.onClick, panel, "SetActive", false);
         Kit.Hook(ok.onClick, competition, "SetActive", false);
     }
@@ -216,7 +216,7 @@ public static partial class MainScene
         Kit.Set(wuJiGe, "wujiList", Items.List("疾风剑法", "金刚拳"));
         Kit.Set(wuJiGe, "gongfaList", Items.List("长春功", "九阳神功"));
         Kit.Txt(bg, "Caption", "武技阁");
-        SectClose(panel, "bg/Close");
+        Kit.Btn(panel.transform, "bg/Close", "关闭", panel, "SetActive", false);
         Kit.Txt(bg, "PointsLabel", "剩余贡献点");
         Kit.Txt(bg, "leftGongXianPoints", "0");
         Kit.Btn(bg, "ChooseFloor/Floor1", "第一层（人阶）");
@@ -268,14 +268,14 @@ public static partial class MainScene
     {
         GameObject notEnough = Kit.Obj(panel, "NotEnoughToBuyPanel", false);
         Kit.Txt(notEnough.transform, "Text", "贡献点不足，无法兑换");
-        SectClose(notEnough, "Close");
+        Kit.Btn(notEnough.transform, "Close", "关闭", notEnough, "SetActive", false);
     }
 
     // 物品详情：DescriptionPanel/Description 下的名称、介绍、稀有度、种类、武器类型
     private static GameObject SectDescription(Transform panel)
     {
         GameObject descriptionPanel = Kit.Obj(panel, "DescriptionPanel", false);
-        SectClose(descriptionPanel, "Close");
+        Kit.Btn(descriptionPanel.transform, "Close", "关闭", descriptionPanel, "SetActive", false);
         GameObject description = Kit.Obj(descriptionPanel.transform, "Description");
         Kit.Txt(description.transform, "itemName");
         Kit.Txt(description.transform, "itemDesc");
@@ -295,7 +295,7 @@ public static partial class MainScene
         Kit.Set(gongDe, "WuQiList", Items.List("青锋剑", "玄铁盾"));
         Kit.Set(gongDe, "FuLuList", Items.List("疾风符"));
         Kit.Txt(bg, "Caption", "功德殿");
-        SectClose(panel, "bg/Close");
+        Kit.Btn(panel.transform, "bg/Close", "关闭", panel, "SetActive", false);
         Kit.Txt(bg, "PointsLabel", "剩余贡献点");
         Kit.Txt(bg, "leftGongXianPoints", "0");
         ToggleGroup tabs = Kit.Node<ToggleGroup>(bg, "Tabs");
@@ -331,7 +331,7 @@ public static partial class MainScene
         PanelKuiLeiGe kuiLei = Kit.Node<PanelKuiLeiGe>(s, "Panel_KuiLeiGe", false);
         GameObject panel = kuiLei.gameObject;
         Kit.Txt(panel.transform, "bg/Caption", "傀儡阁");
-        SectClose(panel, "bg/Close");
+        Kit.Btn(panel.transform, "bg/Close", "关闭", panel, "SetActive", false);
         for (int i = 1; i <= 4; i++)
         {
             Transform row = Kit.Obj(panel.transform, "bg/Rows/Row" + i).transform;
@@ -347,7 +347,7 @@ public static partial class MainScene
     {
         GameObject panel = Kit.Node<T>(s, name, false).gameObject;
         Kit.Txt(panel.transform, "bg/Caption", title);
-        SectClose(panel, "bg/Close");
+        Kit.Btn(panel.transform, "bg/Close", "关闭", panel, "SetActive", false);
         for (int i = 1; i <= 10; i++)
         {
             Kit.Tgl(panel.transform, "bg/Content/ShowPart/" + list + "/DiZi" + i, "");
@@ -357,14 +357,6 @@ public static partial class MainScene
         Kit.Node<Image>(detail.transform, "DiZiimage");
         Kit.Txt(detail.transform, "Likability", "好感度：0");
         Kit.Btn(detail.transform, "QieCuoButton", "切磋");
-        SectClose(detail, "Close");
-    }
-
-    // 关闭按钮：点击后隐藏 dialog
-    private static Button SectClose(GameObject dialog, string path, string label = "关闭")
-    {
-        Button close = Kit.Btn(dialog.transform, path, label);
-        Kit.Hook(close.onClick, dialog, "SetActive", false);
-        return close;
+        Kit.Btn(detail.transform, "Close", "关闭", detail, "SetActive", false);
     }
 }

@@ -27,8 +27,7 @@ public static partial class MainScene
         Kit.Txt(menu.transform, "MapTitle", "地图");
         GameObject notInSect = Kit.Obj(menu.transform, "NotInSectWarning", false);
         Kit.Txt(notInSect.transform, "Text", "你如今不在玄天宗，无法处理宗门事务，请先返回宗门。");
-        Button notInSectClose = Kit.Btn(notInSect.transform, "Close", "知道了");
-        Kit.Hook(notInSectClose.onClick, notInSect, "SetActive", false);
+        Kit.Btn(notInSect.transform, "Close", "知道了", notInSect, "SetActive", false);
 
         // 设置：保存、返回主菜单、退出
         Kit.Btn(menu.transform, "SettingButton", "设置", menu, "ClickSettingButton");
@@ -38,12 +37,10 @@ public static partial class MainScene
         Button returnButton = Kit.Btn(setting.transform, "ReturnMainMenu", "返回主菜单", save, "ReturnMainMenu");
         Kit.Hook(returnButton.onClick, setting, "SetActive", false);
         Kit.Btn(setting.transform, "Quit", "退出", save, "QuitGame");
-        Button settingClose = Kit.Btn(setting.transform, "Close", "关闭");
-        Kit.Hook(settingClose.onClick, setting, "SetActive", false);
+        Kit.Btn(setting.transform, "Close", "关闭", setting, "SetActive", false);
         GameObject saveSuccess = Kit.Obj(menu.transform, "SaveSuccess", false);
         Kit.Txt(saveSuccess.transform, "Text", "保存成功！");
-        Button saveSuccessClose = Kit.Btn(saveSuccess.transform, "Close", "确定");
-        Kit.Hook(saveSuccessClose.onClick, saveSuccess, "SetActive", false);
+        Kit.Btn(saveSuccess.transform, "Close", "确定", saveSuccess, "SetActive", false);
 
         // 帮助：四个页签
         Kit.Btn(menu.transform, "StrategyButton", "帮助", menu, "ClickStrategyButton");
@@ -59,7 +56,6 @@ public static partial class MainScene
         Kit.Txt(strategy.transform, "strategyFight", "战斗中武技按出招顺序施展，神识决定先手武技，护盾耗尽者落败；切磋无性命之忧，生死斗败则身死。", false);
         Kit.Txt(strategy.transform, "strategyExplain", "根骨影响突破概率，体魄影响护盾，神魂与神识影响武技施展，贡献点可在宗门各阁兑换物品。", false);
         Kit.Txt(strategy.transform, "strategyDebug", "游戏会在时间流逝与各种操作后自动保存；遇到问题可返回主菜单后继续游戏。", false);
-        Button strategyClose = Kit.Btn(strategy.transform, "Close", "关闭");
-        Kit.Hook(strategyClose.onClick, strategy, "SetActive", false);
+        Kit.Btn(strategy.transform, "Close", "关闭", strategy, "SetActive", false);
     }
 }

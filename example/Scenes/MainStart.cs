@@ -43,8 +43,7 @@ public static partial class MainScene
 
         GameObject about = Kit.Obj(start.transform, "AboutInfo", false);
         Kit.Txt(about.transform, "Text", "梦幻苍穹：一款文字修仙游戏。修炼、突破、游历、战斗，在真灵世界求索长生大道。");
-        Button aboutClose = Kit.Btn(about.transform, "Close", "关闭");
-        Kit.Hook(aboutClose.onClick, about, "SetActive", false);
+        Kit.Btn(about.transform, "Close", "关闭", about, "SetActive", false);
 
         GameObject confirm = Kit.Obj(start.transform, "ConfirmDialog", false);
         Kit.Txt(confirm.transform, "ConfirmText");
@@ -54,8 +53,7 @@ public static partial class MainScene
 
         GameObject emptyName = Kit.Obj(start.transform, "emptyNameDialog", false);
         Kit.Txt(emptyName.transform, "Message");
-        Button emptyNameClose = Kit.Btn(emptyName.transform, "Close", "确定");
-        Kit.Hook(emptyNameClose.onClick, emptyName, "SetActive", false);
+        Kit.Btn(emptyName.transform, "Close", "确定", emptyName, "SetActive", false);
 
         Kit.Txt(start.transform, "gameAdvice", "抵制不良游戏，拒绝盗版游戏。注意自我保护，谨防受骗上当。适度游戏益脑，沉迷游戏伤身。合理安排时间，享受健康生活。", false);
         Kit.Txt(start.transform, "gameIdea", "梦幻苍穹", false);

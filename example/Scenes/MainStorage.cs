@@ -46,14 +46,14 @@ public static partial class MainScene
             Kit.Txt(gongfa, "AllLevelsGongFa/Level" + (i + 1), "第" + numbers[i] + "层");
             Kit.Txt(gongfa, "AllLevelsGongFa/Power" + (i + 1));
         }
-        Kit.Hook(Kit.Btn(description, "Close", "关闭").onClick, description.gameObject, "SetActive", false);
+        Kit.Btn(description, "Close", "关闭", description.gameObject, "SetActive", false);
 
         // 使用结果与提示框（在详情之外：服用后刷新会隐藏详情）
         Transform confirm = Kit.Obj(panel, "ItemUseConfirmPanel", false).transform;
         Kit.Txt(confirm, "ItemUseConfirmInfo");
-        Kit.Hook(Kit.Btn(confirm, "Close", "确定").onClick, confirm.gameObject, "SetActive", false);
+        Kit.Btn(confirm, "Close", "确定", confirm.gameObject, "SetActive", false);
         GameObject alert = Kit.Txt(panel, "AlertDialog", "", false).gameObject;
-        Kit.Hook(Kit.Btn(alert.transform, "Close", "确定").onClick, alert, "SetActive", false);
+        Kit.Btn(alert.transform, "Close", "确定", alert, "SetActive", false);
 
         // 物品格子预制体
         GameObject slotObject = new GameObject("Slot");
