@@ -97,6 +97,12 @@ public static class Kit
         return s;
     }
 
+    // 遮挡面板：显示时盖住 over 之下比它先画的一切（Unity 的画布后画的在上，面板的图片挡住指针）
+    public static void Cover(GameObject panel, Transform over)
+    {
+        panel.AddComponent<Cover>().over = over;
+    }
+
     // 数据字段（物品表、故事文本、日期、速度、预制体）按名字设置
     public static void Set(object target, string field, object value)
     {
@@ -196,4 +202,10 @@ public static class Kit
         }
         return path;
     }
+}
+
+// 场景里遮挡面板的标记（见 Kit.Cover、Player.Covered）
+public class Cover : MonoBehaviour
+{
+    public Transform over;
 }

@@ -51,6 +51,47 @@ public static class Player
         throw new ArgumentException("no object at " + path);
     }
 
+    // 被遮住的：显示着的遮挡面板所盖的范围内，按层级先于它画出的物体
+    public static Dictionary<GameObject, GameObject> Covered()
+    {
+        List<GameObject> drawn = new List<GameObject>();
+        foreach (GameObject root in Engine.Roots.ToArray())
+        {
+            DepthFirst(root.transform, drawn);
+        }
+        Dictionary<GameObject, GameObject> covered = new Dictionary<GameObject, GameObject>();
+        for (int i = 0; i < drawn.Count; i++)
+        {
+            Cover cover = drawn[i].GetComponent<Cover>();
+            if (cover != null && drawn[i].activeInHierarchy)
+            {
+                foreach (GameObject go in drawn.Take(i).Where(go => Under(go.transform, cover.over)))
+                {
+                    covered[go] = drawn[i];
+                }
+            }
+        }
+        return covered;
+    }
+
+    private static bool Under(Transform t, Transform over)
+    {
+        while (t != null && t != over)
+        {
+            t = t.parent;
+        }
+        return t != null;
+    }
+
+    private static void DepthFirst(Transform t, List<GameObject> drawn)
+    {
+        drawn.Add(t.gameObject);
+        for (int i = 0; i < t.childCount; i++)
+        {
+            DepthFirst(t.GetChild(i), drawn);
+        }
+    }
+
     private static T Control<T>(string path) where T : Selectable
     {
         GameObject go = Find(path);
@@ -59,6 +100,10 @@ public static class Player
         {
             throw new InvalidOperationException(path + " does not answer (hidden, not interactable or no " + typeof(T).Name + ")");
         }
+        if (Covered().TryGetValue(go, out GameObject cover))
+        {
+            throw new InvalidOperationException(path + " is covered by " + Kit.PathOf(cover));
+        }
         return c;
     }
 
@@ -66,21 +111,32 @@ public static class Player
     {
         Button b = Control<Button>(path);
         Engine.Call(() => b.onClick.Invoke());
-        Engine.Frame();
+        Frame();
     }
 
     public static void Toggle(string path, bool? on = null)
     {
         Toggle t = Control<Toggle>(path);
         Engine.Call(() => t.isOn = on ?? !t.isOn);
-        Engine.Frame();
+        Frame();
     }
 
     public static void Type(string path, string text)
     {
         InputField f = Control<InputField>(path);
         Engine.Call(() => f.text = text);
+        Frame();
+    }
+
+    // 动作之后的一帧；换了场景就再一帧：新场景在 Start 之后才画出来
+    private static void Frame()
+    {
+        GameObject scene = Engine.Roots.FirstOrDefault();
         Engine.Frame();
+        if (Engine.Roots.FirstOrDefault() != scene)
+        {
+            Engine.Frame();
+        }
     }
 
     public static void Wait(float seconds)
@@ -98,15 +154,16 @@ public static class Player
         return Find(path).activeInHierarchy;
     }
 
-    // 屏幕上的内容：文字、按钮、开关、输入框、滑动条
+    // 屏幕上（没被遮住）的内容：文字、图片、按钮、开关、输入框、滑动条
     public static SortedDictionary<string, string> Screen(string under = null)
     {
         SortedDictionary<string, string> lines = new SortedDictionary<string, string>(StringComparer.Ordinal);
         GameObject top = under == null ? null : Find(under);
         List<GameObject> objects = top == null ? AllObjects() : Kit.BreadthFirst(top);
+        Dictionary<GameObject, GameObject> covered = Covered();
         foreach (GameObject go in objects)
         {
-            if (!go.activeInHierarchy)
+            if (!go.activeInHierarchy || covered.ContainsKey(go))
             {
                 continue;
             }
@@ -116,6 +173,11 @@ public static class Player
             if (text != null && !string.IsNullOrEmpty(text.text))
             {
                 parts.Add("\"" + text.text.Replace("\r", "").Replace("\n", "\\n") + "\"");
+            }
+            Image image = go.GetComponent<Image>();
+            if (image != null && image.sprite != null)
+            {
+                parts.Add("[image " + image.sprite.name + "]");
             }
             Button button = go.GetComponent<Button>();
             if (button != null)

@@ -45,6 +45,12 @@ public class FightTests : Game
         for (int i = 0; i < 8 && !Visible("FirstOutside/event/HideEvent/YaoShou0"); i++)
         {
             Click("FindEventButton");
+            if (Visible("EventPanel"))
+            {
+                // 山脉救人：绕道而行
+                Click("Answer2");
+                Click("Answer1");
+            }
         }
         Click("FirstOutside/event/HideEvent/YaoShou0");
     }
@@ -124,6 +130,12 @@ public class FightTests : Game
         Wait(0.1f);
         Assert.True(Visible("NewGame"));
         Assert.Equal(1f, Time.timeScale);
+
+        // 下一世的记忆里仍有这一世的死因
+        Click("NewGame");
+        Wait(0.1f);
+        memory = MemoryData.GetInstance();
+        Assert.EndsWith("，与黑风鬼狼战斗，不敌，身陨魂灭。\n\r", memory.memoryList[memory.rank - 1]);
     }
 
     [Fact]

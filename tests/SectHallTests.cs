@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static SectTests;
@@ -20,44 +21,55 @@ public class SectHallTests : Game
         return Player.Find(path).GetComponent<Selectable>().interactable;
     }
 
+    // 武技阁当前列出的：名字与兑换按钮上的字
+    private static string Offers()
+    {
+        string offers = "";
+        foreach (WuJiBuySlot slot in Player.Find("WuJiItems").GetComponentsInChildren<WuJiBuySlot>())
+        {
+            offers += slot.wujiName.text + " " + slot.BuyButtonText.text + ";";
+        }
+        return offers;
+    }
+
     [Fact]
     public void WuJiGeOpensFloorsByRankAndSellsForPoints()
     {
-        Person p = EnterSect(45);
-        p.storageList.RemoveAll(i => i.item.itemName == "疾风剑法" || i.item.itemName == "九阳神功");
+        // 新游戏：50 贡献点，已有疾风剑法、金刚拳、长春功、九阳神功
+        NewGame();
+        Person p = Person.GetInstance();
         PanelWuJiGe.variety = PanelWuJiGe.rareLevel = 0;
+        Click("Canvas/BottomMenu/Tabs/Sect");
         Click("Buildings/WuJiGe");
         Assert.True(Answers("Floor1"));
         Assert.False(Answers("Floor2"));
         Click("Floor1");
-        Assert.Equal("疾风剑法", Text("WuJiBuySlot(Clone)/wujiName"));
-        Player.Toggle("WuJiBuySlot(Clone)/BuyButton");
-        Assert.Equal("已有", Text("BuyButtonText"));
-        Assert.Equal("5", Text("Panel_WuJiGe/bg/leftGongXianPoints"));
-        Assert.Equal(1, Count("疾风剑法"));
-        Click("WuJiBuySlot(Clone)/DetailButton");
+        Assert.Equal("疾风剑法 已有;流云掌 兑换;", Offers());
+        Assert.False(Answers("WuJiBuySlot(Clone)/BuyButton"));
+        Player.Toggle("WuJiBuySlot(Clone)/BuyButton#2");
+        Assert.Equal("疾风剑法 已有;流云掌 已有;", Offers());
+        Assert.Equal("20", Text("Panel_WuJiGe/bg/leftGongXianPoints"));
+        Assert.Equal(1, Count("流云掌"));
+        Click("WuJiBuySlot(Clone)/DetailButton#2");
         Assert.True(Visible(WuJiDetail + "AttributesWuJi"));
         Assert.Equal("共五层", Text("TotalLevelNum"));
-        Assert.Equal("100", Text("AllLevelsWuJi/Power1"));
+        Assert.Equal("90", Text("AllLevelsWuJi/Power1"));
         Assert.False(Visible(WuJiDetail + "AttributesWuJi/AllLevelsWuJi/Level6"));
         Click("Panel_WuJiGe/DescriptionPanel/Close");
-        Toggle("ChooseRareLevel/Middle");
-        Assert.Equal("金刚拳", Text("WuJiBuySlot(Clone)/wujiName"));
-        Assert.Equal("已有", Text("BuyButtonText"));
-        Assert.False(Answers("WuJiBuySlot(Clone)/BuyButton"));
+        Toggle("ChooseVariety/GongFa");
+        Assert.Equal("长春功 已有;青元诀 兑换;", Offers());
+        Player.Toggle("WuJiBuySlot(Clone)/BuyButton#2");
+        Assert.True(Visible("Panel_WuJiGe/NotEnoughToBuyPanel"));
+        Assert.Equal(0, Count("青元诀"));
+        Assert.Equal(20, p.gongxianPoints);
+        Click("Panel_WuJiGe/NotEnoughToBuyPanel/Close");
 
         Click("Panel_WuJiGe/bg/Close");
         p.roleRank = 2;
         Click("Buildings/WuJiGe");
         Click("Floor2");
         Assert.Equal("地阶中级", Text("ChooseRareLevel/Middle/Label"));
-        Toggle("ChooseRareLevel/Low");
-        Toggle("ChooseVariety/GongFa");
-        Assert.Equal("九阳神功", Text("WuJiBuySlot(Clone)/wujiName"));
-        Player.Toggle("WuJiBuySlot(Clone)/BuyButton");
-        Assert.True(Visible("Panel_WuJiGe/NotEnoughToBuyPanel"));
-        Assert.Equal(0, Count("九阳神功"));
-        Assert.Equal(5, p.gongxianPoints);
+        Assert.Equal("九阳神功 已有;", Offers());
         Click("WuJiBuySlot(Clone)/DetailButton");
         Assert.True(Visible(WuJiDetail + "AttributesGongFa"));
         Assert.Equal("共八层", Text("TotalLevelNumGongFa"));
@@ -114,6 +126,18 @@ public class SectHallTests : Game
         Assert.True(FinishFight());
         Assert.Equal(pills + 4, Count("聚气丹"));
         Assert.True(Visible("Row2/firstAward/IfGoten"));
+
+        // 继续游戏后一打开就标着
+        Click("SettingButton");
+        Click("settingPanel/Quit");
+        Engine.LoadScene(1);
+        Wait(0.1f);
+        Click("ContinueGameButton");
+        Wait(0.1f);
+        Click("Canvas/BottomMenu/Tabs/Sect");
+        Click("Buildings/KuiLeiGe");
+        Assert.True(Visible("Row2/firstAward/IfGoten"));
+        Assert.False(Visible("Row1/firstAward/IfGoten"));
     }
 
     [Fact]
@@ -142,6 +166,10 @@ public class SectHallTests : Game
         Assert.True(Visible("Canvas/EventPanel"));
         Assert.True(EventData.GetInstance().eventList[4].hasDone);
         Assert.False(EventData.GetInstance().eventList[5].hasDone);
+        Assert.Throws<System.InvalidOperationException>(() => Click("JiaoMieLangQun"));
+        Click("Answer1");
+        Click("Answer2");
+        Click("Answer1");
         Click("JiaoMieLangQun");
         Assert.True(EventData.GetInstance().eventList[5].hasDone);
     }

@@ -154,6 +154,11 @@ public class StartTests : Game
         Assert.Equal(start + 96, SavedPerson().currentTime);
         p.gongxianPoints = 321;
         EventData.GetInstance().eventList[1].hasDone = true;
+        Click("Tabs/Storage");
+        Toggle("Kinds/WuQi");
+        Click("slotGrid/Slot(Clone)");
+        Click("SetFirstButton");
+        int shenshi = p.shenshiLeft;
         Click("SettingButton");
         Click("settingPanel/Quit");
         Assert.True(Engine.QuitRequested);
@@ -174,6 +179,22 @@ public class StartTests : Game
         Assert.True(EventData.GetInstance().eventList[1].hasDone);
         Assert.Equal("真武历3755年五月十九", Text("TopTimeText"));
         Assert.Contains("韩立穿越至真灵世界", MemoryData.GetInstance().memoryList[MemoryData.GetInstance().rank]);
+
+        // 存档里的物品是另一份：手持的武器、主修的功法、武技阁的已有都按名字认
+        Click("Tabs/Storage");
+        Toggle("Kinds/WuQi");
+        Click("slotGrid/Slot(Clone)");
+        Click("CancelFirstButton");
+        Assert.Null(p.WuQiFirst);
+        Assert.Equal(shenshi + 20, p.shenshiLeft);
+        Toggle("Kinds/GongFa");
+        Click("slotGrid/Slot(Clone)#2");
+        Assert.Equal("已修", Text("UseButton/Text"));
+        PanelWuJiGe.variety = PanelWuJiGe.rareLevel = 0;
+        Click("Tabs/Sect");
+        Click("Buildings/WuJiGe");
+        Click("Floor1");
+        Assert.Equal("已有", Text("WuJiBuySlot(Clone)/BuyButton/BuyButtonText"));
     }
 
     [Fact]
@@ -228,6 +249,9 @@ public class StartTests : Game
         Assert.False(Visible("ConfirmDialog"));
         Wait(0.1f);
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+        // 新的一世：顶栏立即是新一世的日历
+        Assert.Equal("真武历3755年五月十八", Text("TopTimeText"));
+        Assert.Equal("出生后14年4月17天5时辰5刻", Text("PersonBornedTimeText"));
     }
 
     [Fact]
@@ -278,8 +302,9 @@ public class StartTests : Game
         WorldController.instance.currentLocation = WorldController.instance.currentLocation.fatherL;
         Click("Tabs/Sect");
         Assert.True(Visible("NotInSectWarning"));
-        Click("NotInSectWarning/Close");
+        Assert.Throws<System.InvalidOperationException>(() => Click("Buildings/WuJiGe"));
         Click("Tabs/World");
+        Assert.False(Visible("NotInSectWarning"));
         Assert.True(Visible("panelWorld"));
         Assert.True(Visible("MapTitle"));
 

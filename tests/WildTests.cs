@@ -34,6 +34,9 @@ public class WildTests : Game
         Assert.EndsWith("进入血色禁地历练\n\r", memory.memoryList[memory.rank]);
         Assert.Equal("3760年", Text(XueSe + "OpenTime"));
         Assert.False(CanEnter());
+        Click("Answer1");
+        Click("Answer1");
+        Click("RewardPanelButton");
         Click(XueSe + "RefreshButton");
         Assert.False(CanEnter());
     }

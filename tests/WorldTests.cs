@@ -30,10 +30,10 @@ public class WorldTests : Game
         Click("XuanYinShanMaiEntry");
         Assert.True(Visible("pathArrows/LeftUp"));
         Assert.False(Visible("pathArrows/RightDown"));
-        // 距离 (int)√(410²+690²)×6 = 4812，×2.5 ÷ 20 = 601 时辰
-        Assert.Equal("去往此处花费50日1时辰\n确认前往?", Text("XuanYinShanMaiEntry/ConfirmEntry/dialog/Text"));
+        // 距离 (int)√(410²+690²)×6 = 4812，×(long)2.5 ÷ 20 = 481 时辰
+        Assert.Equal("去往此处花费40日1时辰\n确认前往?", Text("XuanYinShanMaiEntry/ConfirmEntry/dialog/Text"));
         Toggle("XuanYinShanMaiEntry/ConfirmEntry/dialog/ConfirmToggle");
-        Assert.Equal(start + 601 * 8, Now());
+        Assert.Equal(start + 481 * 8, Now());
         Assert.False(Visible("XuanYinShanMaiEntry/ConfirmEntry"));
         Assert.False(Visible("pathArrows"));
         Assert.Equal("玄阴山脉", Text("MapTitleText"));
@@ -42,7 +42,7 @@ public class WorldTests : Game
         Click("FirstOutsideEntry");
         Assert.Equal("玄阴山脉最外围", Text("MapTitleText"));
         Assert.True(Visible("EventFinder"));
-        Assert.Equal(start + 601 * 8, Now());
+        Assert.Equal(start + 481 * 8, Now());
 
         Click("HigherMapButton");
         Assert.False(Visible("EventFinder"));

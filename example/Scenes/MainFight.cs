@@ -9,6 +9,7 @@ public static partial class MainScene
         // 战斗界面：隐藏，BeginFight 时显示
         GameObject panel = Kit.Obj(canvas, "FightPanel", false);
         FightController fight = panel.AddComponent<FightController>();
+        Kit.Cover(panel, canvas);
         Transform p = panel.transform;
         Kit.Set(fight, "speed", 1f);
         Kit.Txt(p, "FightOrQieCuoText", "切磋");
@@ -148,6 +149,7 @@ public static partial class MainScene
 
         // 生死斗身死：删档，回到主菜单
         GameObject gameOver = Kit.Obj(p, "GameOver", false);
+        Kit.Cover(gameOver, canvas);
         Kit.Txt(gameOver.transform, "Text", "不敌，身陨魂灭。");
         Button gameOverButton = Kit.Btn(gameOver.transform, "ReturnButton", "返回主菜单");
         Transform start = canvas.Find("StartScene");

@@ -13,6 +13,8 @@ public static partial class MainScene
     public static void Build()
     {
         Transform canvas = Kit.Obj(null, "Canvas").transform;
+        // StartScene 先于顶栏的 TimeController 启动：新的一世，顶栏立即显示新的日历
+        Kit.Node<StartScene>(canvas, "StartScene");
         BuildShell(canvas);
         BuildStart(canvas);
         foreach (string tab in Tabs)
@@ -44,6 +46,9 @@ public static partial class MainScene
         {
             show.hidden[j - 1] = canvas.Find(Tabs[j]).gameObject;
         }
+        // 后画的在上：寿元耗尽的面板在游戏之上，开始界面在最上
+        canvas.Find("TopBar/OutOfAgeAndGameOver").SetParent(canvas);
+        canvas.Find("StartScene").SetParent(canvas);
         Kit.BindAll();
     }
 }

@@ -65,6 +65,11 @@ public static partial class MainScene
         Kit.Btn(jiMing.transform, "bg/Content/CaiJiLingCao", "集命：采集灵草");
         Kit.Btn(jiMing.transform, "bg/Content/JiaoMieLangQun", "集命：剿灭狼群");
         Kit.Btn(jiMing.transform, "bg/Close", "关闭", jiMing, "SetActive", false);
+
+        // 不在宗门的提示：盖住宗门的各殿与面板，没有关闭按钮，换到别的界面才离开
+        GameObject notInSect = Kit.Obj(s, "NotInSectWarning", false);
+        Kit.Cover(notInSect, s);
+        Kit.Txt(notInSect.transform, "Text", "你如今不在玄天宗，无法处理宗门事务，请先返回宗门。");
     }
 
     // 布告广场：宗门任务与宗门大比
@@ -213,8 +218,8 @@ public static partial class MainScene
         PanelWuJiGe wuJiGe = Kit.Node<PanelWuJiGe>(s, "Panel_WuJiGe", false);
         GameObject panel = wuJiGe.gameObject;
         Transform bg = Kit.Obj(panel.transform, "bg").transform;
-        Kit.Set(wuJiGe, "wujiList", Items.List("疾风剑法", "金刚拳"));
-        Kit.Set(wuJiGe, "gongfaList", Items.List("长春功", "九阳神功"));
+        Kit.Set(wuJiGe, "wujiList", Items.List("疾风剑法", "流云掌", "金刚拳"));
+        Kit.Set(wuJiGe, "gongfaList", Items.List("长春功", "青元诀", "九阳神功"));
         Kit.Txt(bg, "Caption", "武技阁");
         Kit.Btn(panel.transform, "bg/Close", "关闭", panel, "SetActive", false);
         Kit.Txt(bg, "PointsLabel", "剩余贡献点");

@@ -17,6 +17,7 @@ public static partial class MainScene
         Kit.Txt(timeHelpPanel.transform, "Text", "时间说明：一年十二个月，一月三十天，一天十二个时辰，一个时辰八刻。修炼、赶路、探索、战斗都会耗费时间，寿元耗尽则身死道消。");
         Button timeHelpClose = Kit.Btn(timeHelpPanel.transform, "Close", "关闭");
         GameObject outOfAge = Kit.Obj(time.transform, "OutOfAgeAndGameOver", false);
+        Kit.Cover(outOfAge, canvas);
         Kit.Txt(outOfAge.transform, "Text", "寿元已尽，大道未成，身死道消。");
         Kit.Btn(outOfAge.transform, "ReturnButton", "返回主菜单");
 
@@ -25,9 +26,6 @@ public static partial class MainScene
         Kit.Hook(timeHelp.onClick, menu, "ClickTimeHelpButton");
         Kit.Hook(timeHelpClose.onClick, menu, "ClickTimeHelpButton");
         Kit.Txt(menu.transform, "MapTitle", "地图");
-        GameObject notInSect = Kit.Obj(menu.transform, "NotInSectWarning", false);
-        Kit.Txt(notInSect.transform, "Text", "你如今不在玄天宗，无法处理宗门事务，请先返回宗门。");
-        Kit.Btn(notInSect.transform, "Close", "知道了", notInSect, "SetActive", false);
 
         // 设置：保存、返回主菜单、退出
         Kit.Btn(menu.transform, "SettingButton", "设置", menu, "ClickSettingButton");

@@ -15,6 +15,7 @@ public static partial class MainScene
 
         // 第二段故事（在第一段之后）
         GameObject story2 = Kit.Obj(start.transform, "storyPanel2");
+        Kit.Cover(story2, canvas);
         Kit.Txt(story2.transform, "StoryText2");
         Button begin2 = Kit.Btn(story2.transform, "BeginStory2", "继续", start, "ShowStoryText2Content");
         Kit.Hook(begin2.onClick, begin2.gameObject, "SetActive", false);
@@ -25,6 +26,7 @@ public static partial class MainScene
 
         // 第一段故事与输入名字
         GameObject story = Kit.Obj(start.transform, "storyPanel");
+        Kit.Cover(story, canvas);
         Kit.Txt(story.transform, "StoryText");
         GameObject nameArea = Kit.Obj(story.transform, "InputName", false);
         Kit.Set(start, "InputNameArea", nameArea);
@@ -34,6 +36,7 @@ public static partial class MainScene
 
         // 主菜单
         GameObject mainMenu = Kit.Obj(start.transform, "mainMenu");
+        Kit.Cover(mainMenu, canvas);
         Kit.Btn(mainMenu.transform, "NewGame", "新游戏", start, "NewGame");
         Kit.Btn(mainMenu.transform, "ContinueGameButton", "继续游戏", start, "ContinueGame");
         Button running = Kit.Btn(mainMenu.transform, "RunningContinueGameButton", "继续游戏", start, "RunningContinueGame");

@@ -13,7 +13,7 @@ public static partial class MainScene
         Kit.Set(world, "WuJiList", Items.List("疾风剑法", "金刚拳"));
         Kit.Set(world, "GongFaList", Items.List("长春功", "九阳神功"));
         Kit.Set(world, "WuQiList", Items.List("青锋剑", "玄铁盾"));
-        Kit.Set(world, "CaiLiaoList", Items.List("一级妖兽内丹", "二级妖兽内丹", "三级妖兽内丹", "四级妖兽内丹", "百年灵草"));
+        Kit.Set(world, "CaiLiaoList", Items.List("一级妖兽内丹", "二级妖兽内丹", "三级妖兽内丹", "四级妖兽内丹", "五级妖兽内丹"));
         Kit.Set(world, "HuoBiList", Items.List("极品灵石", "上品灵石", "中品灵石", "下品灵石"));
         Kit.Set(world, "QiTaList", Items.List("武学心得"));
 
@@ -35,9 +35,9 @@ public static partial class MainScene
         // 地图：先是下一级地点的入口按钮（按 sonList 的顺序），再是下一级的地图与区域（隐藏）
         Transform zhenLing = Kit.Obj(panel, "ZhenLingShiJie").transform;
         MapEntry(zhenLing, "BeiChenDaLu", "北辰大陆", -120, -150, shanMen);
-        Transform beiChen = Kit.Obj(zhenLing, "BeiChenDaLu").transform;
+        Transform beiChen = SubMap(zhenLing, "BeiChenDaLu", true);
         MapEntry(beiChen, "TianMangZhou", "天芒州", 0, -350, shanMen);
-        Transform tianMang = Kit.Obj(beiChen, "TianMangZhou").transform;
+        Transform tianMang = SubMap(beiChen, "TianMangZhou", true);
         MapEntry(tianMang, "XuanYinShanMaiArea", "玄阴山脉地界", 350, -400, shanMen);
         MapEntry(tianMang, "ZangLongShanMaiArea", "葬龙山脉地界", 280, 500, shanMen);
         MapEntry(tianMang, "PanLongCheng", "盘龙城", 0, 150, shanMen);
@@ -46,11 +46,11 @@ public static partial class MainScene
         MapEntry(tianMang, "YouAnSenLin", "幽暗森林", -450, 500, shanMen);
 
         // 玄阴山脉地界：开局所在的地图
-        Transform xuanYinArea = Kit.Obj(tianMang, "XuanYinShanMaiArea").transform;
+        Transform xuanYinArea = SubMap(tianMang, "XuanYinShanMaiArea", true);
         MapEntry(xuanYinArea, "XuanTianZong", "玄天宗", 60, -740, shanMen);
         MapEntry(xuanYinArea, "XuanYinShanMai", "玄阴山脉", -350, -50, shanMen);
         MapEntry(xuanYinArea, "DingAnCheng", "定安城", 300, 600, shanMen);
-        Transform xuanYin = Kit.Obj(xuanYinArea, "XuanYinShanMai", false).transform;
+        Transform xuanYin = SubMap(xuanYinArea, "XuanYinShanMai", false);
         MapEntry(xuanYin, "FirstOutside", "最外围", 320, -600, shanMen);
         MapEntry(xuanYin, "SecondOutside", "次外围", 320, -300, shanMen);
         MapEntry(xuanYin, "ThirdInside", "次中心区域", 320, 0, shanMen);
@@ -78,10 +78,10 @@ public static partial class MainScene
         MapPlace(dingAn.Find("event/HideEvent"), 1, "寻人告示", true);
 
         // 葬龙山脉地界
-        Transform zangLongArea = Kit.Obj(tianMang, "ZangLongShanMaiArea", false).transform;
+        Transform zangLongArea = SubMap(tianMang, "ZangLongShanMaiArea", false);
         MapEntry(zangLongArea, "ZangLongShanMai", "葬龙山脉", 80, 380, shanMen);
         MapEntry(zangLongArea, "ShenShouShan", "神兽山", -150, -180, shanMen);
-        Transform zangLong = Kit.Obj(zangLongArea, "ZangLongShanMai", false).transform;
+        Transform zangLong = SubMap(zangLongArea, "ZangLongShanMai", false);
         MapEntry(zangLong, "ZLFirstOutside", "最外围", 320, -600, shanMen);
         MapEntry(zangLong, "ZLSecondOutside", "次外围", 320, -300, shanMen);
         MapEntry(zangLong, "ZLThirdInside", "次中心区域", 320, 0, shanMen);
@@ -107,7 +107,7 @@ public static partial class MainScene
         Kit.Btn(zhenTao, "event/UnderGround", "地下城", world, "NotOpenYet");
 
         // 云梦泽：sonList 的顺序是东部水域、神凰岛、西部、南部、北部
-        Transform yunMeng = Kit.Obj(tianMang, "YunMengZe", false).transform;
+        Transform yunMeng = SubMap(tianMang, "YunMengZe", false);
         MapEntry(yunMeng, "DongBuShuiYu", "东部水域", 400, -100, shanMen);
         MapEntry(yunMeng, "ShenHuangDao", "神凰岛", 0, 0, shanMen);
         MapEntry(yunMeng, "XiBuShuiYu", "西部水域", -400, 0, shanMen);
@@ -122,7 +122,7 @@ public static partial class MainScene
         MapYaoShou(MapArea(yunMeng, "BeiBuShuiYu"), 41, "银月鲛");
 
         // 幽暗森林：sonList 的顺序是东部、奼女宗、西部、南部、北部
-        Transform youAn = Kit.Obj(tianMang, "YouAnSenLin", false).transform;
+        Transform youAn = SubMap(tianMang, "YouAnSenLin", false);
         MapEntry(youAn, "SenLinDongBu", "森林东部", 400, -100, shanMen);
         MapEntry(youAn, "ChaNvZong", "奼女宗", 0, 0, shanMen);
         MapEntry(youAn, "SenLinXiBu", "森林西部", -400, 0, shanMen);
@@ -142,10 +142,10 @@ public static partial class MainScene
         Kit.Btn(panel, "HigherMapButton", "上一级", world, "ReturnToHigherMap");
         Kit.Node<Image>(panel, "YourPosition").transform.localPosition = new Vector3(60, -740, 0);
         GameObject arrows = Kit.Obj(panel, "pathArrows", false);
-        Kit.Node<Image>(arrows.transform, "LeftUp");
-        Kit.Node<Image>(arrows.transform, "RightUp");
-        Kit.Node<Image>(arrows.transform, "LeftDown");
-        Kit.Node<Image>(arrows.transform, "RightDown");
+        foreach (string arrow in new[] { "LeftUp", "RightUp", "LeftDown", "RightDown" })
+        {
+            Kit.Node<Image>(arrows.transform, arrow).sprite = new Sprite { name = "map/arrow" + arrow };
+        }
 
         // 搜寻
         GameObject finder = Kit.Obj(panel, "EventFinder", false);
@@ -169,6 +169,7 @@ public static partial class MainScene
 
         // 事件面板在 Canvas 下，各界面（如宗门的集命弟子）打开的事件都看得见
         GameObject eventPanel = Kit.Obj(canvas, "EventPanel", false);
+        Kit.Cover(eventPanel, canvas);
         Kit.Node<Image>(eventPanel.transform, "bg/RoleImage");
         Kit.Txt(eventPanel.transform, "bg/RoleImage/RoleName");
         Kit.Txt(eventPanel.transform, "bg/question");
@@ -186,6 +187,7 @@ public static partial class MainScene
         }
         Kit.Btn(reward.transform, "RewardPanelButton", "收下");
         GameObject gameOver = Kit.Obj(eventPanel.transform, "GameOverPanel", false);
+        Kit.Cover(gameOver, canvas);
         Kit.Txt(gameOver.transform, "Question/QuestionText");
         Kit.Btn(gameOver.transform, "ReturnButton", "返回主菜单", canvas.Find("StartScene").GetComponent<StartScene>(), "GameOverAndReturnToMainMenu");
     }
@@ -204,10 +206,18 @@ public static partial class MainScene
         Kit.Hook(cancel.onValueChanged, confirm, "SetActive", false);
     }
 
+    // 下一级的地图或区域：打开时盖住上一级地图的入口
+    private static Transform SubMap(Transform map, string name, bool active)
+    {
+        GameObject sub = Kit.Obj(map, name, active);
+        Kit.Cover(sub, map);
+        return sub.transform;
+    }
+
     // 最末一级的区域（隐藏）：event 下是常驻的地点，event/HideEvent 下是搜寻才会发现的妖兽与地点
     private static Transform MapArea(Transform map, string name)
     {
-        Transform area = Kit.Obj(map, name, false).transform;
+        Transform area = SubMap(map, name, false);
         Kit.Obj(area, "event/HideEvent", false);
         return area;
     }

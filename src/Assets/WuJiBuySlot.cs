@@ -19,7 +19,7 @@ public class WuJiBuySlot : MonoBehaviour
     {
         foreach (ItemInfo itemInfo in Person.GetInstance().storageList)
         {
-            if (itemInfo.item == slotItem)
+            if (itemInfo.item.itemName.Equals(slotItem.itemName))
             {
                 BuyButton.interactable = false;
                 BuyButtonText.text = "已有";

@@ -447,6 +447,7 @@ public class FightController : MonoBehaviour
                 List<string> memoryList = MemoryData.GetInstance().memoryList;
                 int i = MemoryData.GetInstance().rank;
                 memoryList[i] += TimeController.instance.TranslateNumToTimeText( person.currentTime) + "，与" + theEnemy.enemyName + "战斗，不敌，身陨魂灭。\n\r";
+                GameSaveManager.instance.SaveGame();
                 EnemyData.GetInstance().gameOver = true;
 
                 GameSaveManager.instance.DeleteSaveFile();

@@ -293,7 +293,7 @@ public class WorldController : MonoBehaviour
             }
             currentEntry.transform.Find("ConfirmEntry").gameObject.SetActive(true);
             int distance = (int)Mathf.Pow(Mathf.Pow(Mathf.Abs(location.x - currentLocation.x), 2) + Mathf.Pow(Mathf.Abs(location.y - currentLocation.y), 2), 0.5f) * 6;
-            long time = (long)(distance * Mathf.Pow(2.5f, location.rank - 1)) / 20;
+            long time = distance * (long)Mathf.Pow(2.5f, location.rank - 1) / 20;
             button.transform.Find("ConfirmEntry/dialog/Text").GetComponent<Text>().text = "去往此处花费" + time / 12 + "日" + time % 12 + "时辰\n确认前往?";
             Toggle toggle = button.transform.Find("ConfirmEntry/dialog/ConfirmToggle").GetComponent<Toggle>();
             toggle.onValueChanged.RemoveAllListeners();

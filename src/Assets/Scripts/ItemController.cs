@@ -319,7 +319,7 @@ public class ItemController : MonoBehaviour
             WuQiVarietyText.SetActive(true);
             WuQiVarietyText.GetComponent<Text>().text = "武器类型";
             WuQiVari.text = WuQiVariety[(int)item.wuQivariety];
-            if (person.WuQiFirst == item)
+            if (person.WuQiFirst != null && person.WuQiFirst.itemName.Equals(item.itemName))
             {
                 CancelFirstButton.SetActive(true);
             }
@@ -371,7 +371,7 @@ public class ItemController : MonoBehaviour
                 UseButton.gameObject.SetActive(true);
             }
             
-            if (person.gongfaUsing == null || person.gongfaUsing.wuji != item.itsWuJi)
+            if (person.gongfaUsing == null || !person.gongfaUsing.wuji.wujiName.Equals(item.itsWuJi.wujiName))
             {
                 //主修功法不存在或者不是同一种，就显示修炼
                 UseButton.GetComponentInChildren<Text>().text = "修炼";

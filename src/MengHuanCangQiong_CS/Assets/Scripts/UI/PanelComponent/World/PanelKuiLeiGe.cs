@@ -12,6 +12,7 @@ public class PanelKuiLeiGe : MonoBehaviour
 
     private void OnEnable()
     {
+        CheckIfHasGotenKuiLeiAward();
     }
     // Start is called before the first frame update
     void Start()
