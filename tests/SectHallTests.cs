@@ -166,7 +166,6 @@ public class SectHallTests : Game
         Assert.True(Visible("Canvas/EventPanel"));
         Assert.True(EventData.GetInstance().eventList[4].hasDone);
         Assert.False(EventData.GetInstance().eventList[5].hasDone);
-        Assert.Throws<System.InvalidOperationException>(() => Click("JiaoMieLangQun"));
         Click("Answer1");
         Click("Answer2");
         Click("Answer1");

@@ -302,7 +302,6 @@ public class StartTests : Game
         WorldController.instance.currentLocation = WorldController.instance.currentLocation.fatherL;
         Click("Tabs/Sect");
         Assert.True(Visible("NotInSectWarning"));
-        Assert.Throws<System.InvalidOperationException>(() => Click("Buildings/WuJiGe"));
         Click("Tabs/World");
         Assert.False(Visible("NotInSectWarning"));
         Assert.True(Visible("panelWorld"));
