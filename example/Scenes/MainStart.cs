@@ -61,7 +61,7 @@ public static partial class MainScene
         Kit.Txt(start.transform, "gameAdvice", "抵制不良游戏，拒绝盗版游戏。注意自我保护，谨防受骗上当。适度游戏益脑，沉迷游戏伤身。合理安排时间，享受健康生活。", false);
         Kit.Txt(start.transform, "gameIdea", "梦幻苍穹", false);
 
-        // 顶栏寿元耗尽的返回按钮（StartScene 在顶栏之后才建）
+        // 顶栏寿元耗尽的返回按钮（开始界面的各部分在顶栏之后才建）
         Button gameOver = canvas.Find("TopBar/OutOfAgeAndGameOver/ReturnButton").GetComponent<Button>();
         Kit.Hook(gameOver.onClick, start, "GameOverAndReturnToMainMenu");
     }
