@@ -14,12 +14,13 @@ public static class Items
     {
         if (all == null)
         {
-            all = new Dictionary<string, Item>();
+            Dictionary<string, Item> loaded = new Dictionary<string, Item>();
             string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "items.json"));
             foreach (Item item in JsonConvert.DeserializeObject<List<Item>>(json, new StringEnumConverter()))
             {
-                all[item.name] = item;
+                loaded[item.name] = item;
             }
+            all = loaded;
         }
         return all[name];
     }

@@ -51,6 +51,7 @@ public class CultivationTests : Game
         Click("Hour/Add");
         Click("Hour/Sub");
         Type("LingQiXiuLianPanel/Year", "");
+        Assert.Equal("0", Input("Year"));
         Click("StartXiuLian");
         Assert.Equal("确定要修炼30日1个时辰吗？", Text("ConfirmText"));
         Assert.Equal("0", Input("Year"));

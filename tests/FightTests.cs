@@ -102,6 +102,11 @@ public class FightTests : Game
         Click("FightVictoryButton");
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Visible("FightPanel"));
+
+        // 上一场蓄满的武技不再出战：下一场不算它的伤害
+        person.wujiInfoList[0].isToFight = false;
+        FightWolf();
+        Assert.Equal("普通攻击   500\n", Text("personDamageExplain"));
     }
 
     [Fact]

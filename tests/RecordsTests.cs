@@ -39,6 +39,8 @@ public class RecordsTests : Game
         md.LianQiEventBool = Done(8, 6);
         md.ZhuJiEventBool = Done(4, 2);
         md.JieDanEventBool = Done(5, 3);
+        md.YuanYingEventBool = Done(2, 2);
+        md.HuaShenEventBool = Done(4, 1);
         md.highestField = 16;
         md.ifYuanRuoChuJian = true;
         md.ifChuShengNiuDu = false;
@@ -53,9 +55,9 @@ public class RecordsTests : Game
         Assert.Equal("进度    6/6", Text(Achievement(1) + "/Schedule"));
         Assert.Equal("进度    2/4", Text(Achievement(2) + "/Schedule"));
         Assert.Equal("进度    3/5", Text(Achievement(3) + "/Schedule"));
-        Assert.Equal("进度    3/3", Text(Achievement(5) + "/Schedule"));
-        Assert.Equal("进度    3/4", Text(Achievement(7) + "/Schedule"));
-        bool[] reached = { true, false, false, true, true, false, false, false, true, false, true, false, false, false, true };
+        Assert.Equal("进度    2/3", Text(Achievement(5) + "/Schedule"));
+        Assert.Equal("进度    1/4", Text(Achievement(7) + "/Schedule"));
+        bool[] reached = { true, false, false, true, false, false, false, false, true, false, true, false, false, false, true };
         for (int i = 0; i < reached.Length; i++)
         {
             Assert.True(reached[i] == Reached(i + 1), "成就 " + (i + 1));
@@ -66,6 +68,7 @@ public class RecordsTests : Game
         md.LianQiEventBool = Done(8, 5);
         md.ZhuJiEventBool = Done(4, 4);
         md.JieDanEventBool = Done(5, 5);
+        md.HuaShenEventBool = Done(4, 4);
         md.highestField = 24;
         md.ifYuanRuoChuJian = false;
         md.ifChuShengNiuDu = true;
@@ -77,7 +80,7 @@ public class RecordsTests : Game
         Click("AchievementButton");
 
         Assert.Equal("进度    5/6", Text(Achievement(1) + "/Schedule"));
-        bool[] now = { false, true, true, true, true, true, true, true, false, true, false, true, true, true, false };
+        bool[] now = { false, true, true, true, false, true, true, true, false, true, false, true, true, true, false };
         for (int i = 0; i < now.Length; i++)
         {
             Assert.True(now[i] == Reached(i + 1), "成就 " + (i + 1));

@@ -51,7 +51,7 @@ public class StartTests : Game
         Engine.LoadScene(0);
         Assert.True(Visible("gameAdvice"));
 
-        Wait(1.5f);
+        Wait(2.5f);
 
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         Assert.True(Visible("mainMenu/NewGame"));

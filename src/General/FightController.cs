@@ -122,6 +122,7 @@ public class FightController : MonoBehaviour
         if (instance != null)
         {
             Destroy(this);
+            return;
         }
         instance = this;
         PersonName.text = person.personName;
@@ -209,6 +210,7 @@ public class FightController : MonoBehaviour
             wuqiDamageArr[i] = 1;
             skillAnimators[i].speed = 0;
             skillSliderArr[i].gameObject.SetActive(false);
+            skillSliderArr[i].value = 0;
             if (person.wujiInfoList.Count < i + 1 || !person.wujiInfoList[i].isToFight)
             {
                 skillImages[i].sprite = empty_slot;

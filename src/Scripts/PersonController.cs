@@ -129,6 +129,7 @@ public class PersonController : MonoBehaviour
         if (instance != null)
         {
             Destroy(this);
+            return;
         }
         instance = this;
 

@@ -44,6 +44,7 @@ public class SectController : MonoBehaviour
         if (instance != null)
         {
             Destroy(this);
+            return;
         }
         instance = this;
     }

@@ -61,7 +61,10 @@ public class WorldController : MonoBehaviour
     {
 
         if (instance != null)
+        {
             Destroy(this);
+            return;
+        }
         instance = this;
 
         Location LZhenLingShiJie = new Location("真灵世界", 5, null, -50, -350, ZhenLingShiJie);

@@ -77,6 +77,7 @@ public class ItemController : MonoBehaviour
         if (instance != null)
         {
             Destroy(this);
+            return;
         }
         instance = this;
     }
@@ -185,7 +186,7 @@ public class ItemController : MonoBehaviour
                 }
             }
         }
-        if (flag == false)
+        if (flag == false && infoList != null)
         {
             ItemInfo tempInfo = new ItemInfo(item, nums);
             infoList.Add(tempInfo);

@@ -21,9 +21,9 @@ public class LoadingScene : MonoBehaviour
     }
     IEnumerator ShowGameIdea()
     {
-        SceneManager.LoadScene(1);
         yield return new WaitForSeconds(1f);
         gameIdea.SetActive(false);
+        SceneManager.LoadScene(1);
         
         StopCoroutine(ShowGameIdea());
     }

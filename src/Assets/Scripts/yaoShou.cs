@@ -34,9 +34,8 @@ public class YaoShou : MonoBehaviour {
         ++n;
         if (n < interval) {
             return;
-        } else if (n > interval) {
-            n = 1;
-            return;
+        } else {
+            n = 0;
         }
         if (transform.localPosition.x > 400) {
             vx = -1;

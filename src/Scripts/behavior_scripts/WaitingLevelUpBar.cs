@@ -63,7 +63,7 @@ public class WaitingLevelUpBar : MonoBehaviour {
             LevelUpText.text = LevelUpDesc[7];
         }else if(localIndex < 27){
             LevelUpText.text = LevelUpDesc[8];
-        }else if(localIndex == 27){
+        }else if(localIndex >= 27){
             LevelUpText.text = LevelUpDesc[8];
         }
 
@@ -72,7 +72,7 @@ public class WaitingLevelUpBar : MonoBehaviour {
     void CalculateIfLevelUpSucceed(){
         int random100 = (int)Random.Range(0f, 100f);
         Person personInstance = Person.GetInstance();
-        if (random100 <= personInstance.probabilityArr[personInstance.fieldIndex + 1])
+        if (random100 < personInstance.probabilityArr[personInstance.fieldIndex + 1])
         {
             personInstance.fieldIndex++;
             personInstance.fieldMax = personInstance.fieldMaxArr[personInstance.fieldIndex];

@@ -17,6 +17,7 @@ public class TimeController : MonoBehaviour
         if (instance != null)
         {
             Destroy(this);
+            return;
         }
 
         instance = this;

@@ -72,7 +72,7 @@ public class TimeChoose : MonoBehaviour
     /// </summary>
     public void CheckTimeValid(int i)
     {
-        if (fields[i].text == null)
+        if (string.IsNullOrEmpty(fields[i].text))
         {
             fields[i].text = "0";
         }

@@ -88,7 +88,7 @@ public class AchievementController : MonoBehaviour
 
         gameObject = AchiArr[4].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         AchievementNum = 0;
-        foreach (bool b in md.JieDanEventBool)
+        foreach (bool b in md.YuanYingEventBool)
         {
             if (b)
             {
@@ -117,7 +117,7 @@ public class AchievementController : MonoBehaviour
 
         gameObject = AchiArr[6].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         AchievementNum = 0;
-        foreach (bool b in md.JieDanEventBool)
+        foreach (bool b in md.HuaShenEventBool)
         {
             if (b)
             {

@@ -28,6 +28,7 @@ public class MemoryController : MonoBehaviour
                 LifeToggles[i].gameObject.SetActive(true);
                 j = i;
                 int temp = i;
+                LifeToggles[i].onValueChanged.RemoveAllListeners();
                 LifeToggles[i].onValueChanged.AddListener((bool b) => ChooseMemoryText(temp));
             }
             else

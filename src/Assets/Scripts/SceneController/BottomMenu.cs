@@ -32,6 +32,7 @@ public class BottomMenu : MonoBehaviour {
         if (instance != null)
         {
             Destroy(this);
+            return;
         }
         instance = this;
 	}

@@ -21,6 +21,7 @@ public class CultivationController : MonoBehaviour {
         //唯一实例化
         if (instance != null) {
             Destroy(this);
+            return;
         }
         instance = this;
     }

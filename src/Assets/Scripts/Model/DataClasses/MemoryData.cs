@@ -25,6 +25,7 @@ public class MemoryData
 	public bool[] ZhuJiEventBool = new bool[4];
 	public bool[] JieDanEventBool = new bool[5];
 	public bool[] YuanYingEventBool = new bool[2];
+	public bool[] HuaShenEventBool = new bool[4];
 
 	private MemoryData()
 	{

@@ -161,6 +161,7 @@ public class PanelWuJiGe : MonoBehaviour
         {
             if (slotGrid.transform.childCount == 0)
                 return;
+            slotGrid.transform.GetChild(i).gameObject.SetActive(false);
             Destroy(slotGrid.transform.GetChild(i).gameObject);
         }
         if (variety == 0)

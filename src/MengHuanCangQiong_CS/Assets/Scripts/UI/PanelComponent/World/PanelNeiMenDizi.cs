@@ -30,7 +30,8 @@ public class PanelNeiMenDizi : MonoBehaviour
         {
             int temp = i;
             DiZiToggles[i].GetComponentInChildren<Text>().text = eList[i].enemyName;
-            DiZiToggles[i].onValueChanged.AddListener(delegate (bool b) { ShowDetailPanel(eList[temp]); });
+            DiZiToggles[i].onValueChanged.RemoveAllListeners();
+            DiZiToggles[i].onValueChanged.AddListener(delegate (bool b) { if (b) ShowDetailPanel(eList[temp]); });
         }
     }
     void ShowDetailPanel(Enemy ene)
