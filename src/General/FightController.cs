@@ -93,7 +93,7 @@ public class FightController : MonoBehaviour
     public Item AttackWuQi;
     public Item DefenseWuQi;
     public Text FightSpeedNumText;
-    float lockedTimeScele = 1f;
+    float lockedTimeScale = 1f;
 
     public bool FightResult;
     public GameObject FightVictory;
@@ -172,9 +172,9 @@ public class FightController : MonoBehaviour
 
         if (ifLockedTime)
         {
-            Time.timeScale = lockedTimeScele;
-            print("lock:" + lockedTimeScele);
-            FightSpeedNumText.text = lockedTimeScele.ToString();
+            Time.timeScale = lockedTimeScale;
+            print("lock:" + lockedTimeScale);
+            FightSpeedNumText.text = lockedTimeScale.ToString();
         }
         else
         {
@@ -562,7 +562,7 @@ public class FightController : MonoBehaviour
         }
         FightSpeedNumText.text = i.ToString();
         Time.timeScale = i;
-        lockedTimeScele = i;
+        lockedTimeScale = i;
     }
 
     public void SubstractFightSpeed()
@@ -574,7 +574,7 @@ public class FightController : MonoBehaviour
         }
         FightSpeedNumText.text = i.ToString();
         Time.timeScale = i;
-        lockedTimeScele = i;
+        lockedTimeScale = i;
     }
 
     void ShowFightVictoryInfo()
@@ -622,7 +622,7 @@ public class FightController : MonoBehaviour
         {
             if(enemy == theEnemy)
             {
-               PanelKuiLeiGe.CheckIfHasGotenKuiLeiAward();
+               PanelKuiLeiGe.CheckIfHasGottenKuiLeiAward();
             }
         }
     }

@@ -125,7 +125,7 @@ public class SectController : MonoBehaviour
 
     public void CalculateSectCompetitionCount()
     {
-        long[] currentTime = TimeController.instance.GetCurrentTimeStringArr();
+        long[] currentTime = TimeController.instance.GetCurrentTimeArr();
         // 年 天 月 日
         //第一类大比
         long lastTime1 = TimeController.instance.GetTimeByYearMonthDay(date1[0], date1[2], date1[3]);

@@ -351,8 +351,8 @@ public class WorldController : MonoBehaviour
             {
                 YourPosition.gameObject.SetActive(false);
                 EventFinder.SetActive(true);
-                string findTimeComsumer = FindEventTimeStr[EventFindTimes > 5 ? 5 : EventFindTimes];
-                FindEventTimeText.text = "(花费" + findTimeComsumer + ")";
+                string findTimeCost = FindEventTimeStr[EventFindTimes > 5 ? 5 : EventFindTimes];
+                FindEventTimeText.text = "(花费" + findTimeCost + ")";
                 HideEvent = currentLocation.itsObject.transform.Find("event/HideEvent").gameObject;
                 Image[] temp = HideEvent.GetComponentsInChildren<Image>();
                 foreach (Image i in temp)
@@ -448,7 +448,7 @@ public class WorldController : MonoBehaviour
                         int index = Person.GetInstance().fieldIndex;
                         if (index >= eventList[i].minField && index <= eventList[i].maxField
                         && proba < EventData.GetInstance().eventList[i].proba
-                        && CheckEventPreReson(EventData.GetInstance().eventList[i]))
+                        && CheckEventPreReason(EventData.GetInstance().eventList[i]))
                         {
                             EventListOpen.Add(i);
                         }
@@ -459,7 +459,7 @@ public class WorldController : MonoBehaviour
         return EventListOpen;
     }
 
-    public bool CheckEventPreReson(Event eve)
+    public bool CheckEventPreReason(Event eve)
     {
         List<int[]> preResonList = eve.preResonList;
         if (preResonList != null && preResonList.Count > 0)
@@ -487,12 +487,12 @@ public class WorldController : MonoBehaviour
 
     public void ClickFindEventButton()
     {
-        string findTimeComsumer = FindEventTimeStr[EventFindTimes > 5 ? 5 : EventFindTimes];
+        string findTimeCost = FindEventTimeStr[EventFindTimes > 5 ? 5 : EventFindTimes];
         TimeController.instance.UpdateTopTime(FindEventTimeStamp[EventFindTimes > 5 ? 5 : EventFindTimes]);
 
         EventFindTimes++;
-        string nextFindTimeComsumer = FindEventTimeStr[EventFindTimes > 5 ? 5 : EventFindTimes];
-        FindEventTimeText.text = "(花费" + nextFindTimeComsumer + ")";
+        string nextFindTimeCost = FindEventTimeStr[EventFindTimes > 5 ? 5 : EventFindTimes];
+        FindEventTimeText.text = "(花费" + nextFindTimeCost + ")";
 
         int eventOrNot = UnityEngine.Random.Range(0, 100);
         List<int> EventListOpen = CheckIfEventHappen();
@@ -500,7 +500,7 @@ public class WorldController : MonoBehaviour
         {
             if (OpenEventPanel(EventListOpen[i], true))
             {
-                EventPrinter.text += "搜寻了" + findTimeComsumer + ", 你发现...\n";
+                EventPrinter.text += "搜寻了" + findTimeCost + ", 你发现...\n";
                 return;
             }
 
@@ -510,7 +510,7 @@ public class WorldController : MonoBehaviour
         {
             if (EventPrinter.text.Length > 100)
                 EventPrinter.text = "";
-            EventPrinter.text += "搜寻了" + findTimeComsumer + "，一无所获\n";
+            EventPrinter.text += "搜寻了" + findTimeCost + "，一无所获\n";
         }
         else
         {
@@ -529,18 +529,18 @@ public class WorldController : MonoBehaviour
                     tempInt1 = 0;
                 }
             }
-            string updText = "搜寻了" + findTimeComsumer + "，一无所获\n";
+            string updText = "搜寻了" + findTimeCost + "，一无所获\n";
             if (tempInt2 < hideEventList.Count)
             {
                 hideEventList[tempInt1].SetActive(true);
                 if (hideEventList[tempInt1].name.IndexOf("YaoShou") > -1)
                 {
                     hideEventList[tempInt1].transform.localPosition = new Vector3(UnityEngine.Random.Range(-400f, 400f), UnityEngine.Random.Range(-400f, 400f), 0);
-                    updText = "搜寻了" + findTimeComsumer + "，发现一只" + hideEventList[tempInt1].transform.Find("Name").GetComponent<Text>().text + "\n";
+                    updText = "搜寻了" + findTimeCost + "，发现一只" + hideEventList[tempInt1].transform.Find("Name").GetComponent<Text>().text + "\n";
                 }
                 else if (hideEventList[tempInt1].name.IndexOf("Place") > -1)
                 {
-                    updText = "搜寻了" + findTimeComsumer + "，发现一处地点：" + hideEventList[tempInt1].transform.Find("Name").GetComponent<Text>().text + "\n";
+                    updText = "搜寻了" + findTimeCost + "，发现一处地点：" + hideEventList[tempInt1].transform.Find("Name").GetComponent<Text>().text + "\n";
                 }
             }
             string storeText = EventPrinter.text;

@@ -9,7 +9,7 @@ public class Element : MonoBehaviour {
             int k = Convert.ToInt32(s.Substring(5));
             gameObject.GetComponent<Button>().onClick.RemoveAllListeners();
             gameObject.GetComponent<Button>().onClick.AddListener(() => {
-                if (WorldController.instance.CheckEventPreReson(EventData.GetInstance().eventList[k])) {
+                if (WorldController.instance.CheckEventPreReason(EventData.GetInstance().eventList[k])) {
                     WorldController.instance.OpenEventPanel(k, true);
                 }
             });

@@ -68,7 +68,7 @@ public class TimeController : MonoBehaviour
         return str;
     }
 
-    public long[] GetCurrentTimeStringArr()
+    public long[] GetCurrentTimeArr()
     {
         long[] timeArr = new long[3];
         long timeNum = Person.GetInstance().currentTime;

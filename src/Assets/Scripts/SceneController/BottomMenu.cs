@@ -68,7 +68,7 @@ public class BottomMenu : MonoBehaviour {
 	public void SelectCultivation () {
         MapTitle.SetActive(false);
 		PersonController.instance.ShowFieldsOnLoad();
-        CultivationController.instance.ShowGenJiAndLevelUpProbaty();
+        CultivationController.instance.ShowGenJiAndLevelUpProbability();
 	}
 
 	public void SelectExpand () {

@@ -32,7 +32,7 @@ public class CultivationController : MonoBehaviour {
     }
 
     //修炼界面打开时，显示根骨数值和升级概率
-    public void ShowGenJiAndLevelUpProbaty () {
+    public void ShowGenJiAndLevelUpProbability () {
         Person person1 = Person.GetInstance();
         LevelUpProbability.text = person1.probabilityArr[person1.fieldIndex + 1]+"%";
 

@@ -29,7 +29,7 @@ public class MiJing : MonoBehaviour
 
         int nextOpenYear = startYear;
         int currOpenYear = EventData.GetInstance().MiJingTimes[mjIndex];
-        long[] arr = TimeController.instance.GetCurrentTimeStringArr();
+        long[] arr = TimeController.instance.GetCurrentTimeArr();
         while(nextOpenYear < arr[0] + 1)
         {
             nextOpenYear += intervalYear;

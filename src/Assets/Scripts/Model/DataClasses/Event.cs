@@ -33,7 +33,7 @@ public class Event  {
 		return this;
 	}
 
-	public Event AddPreReson(int i, int j)//设置前置条件
+	public Event AddPreReason(int i, int j)//设置前置条件
 	{
 		int[] tempInt = new int[2]{i,j};
 		preResonList.Add(tempInt);

@@ -50,7 +50,7 @@ public class EventData
 		eventList.Add(new Event("薛家父女", 1, 100, new string[] { "玄阴山脉次中心区域" }, 3, 11)
 			.AddResultArr("于玄阴山脉次中心区域结识老薛与薛嫣儿父女，得赠丹药。",
 			"于玄阴山脉次中心区域与薛家父女不欢而散。")
-			.AddPreReson(2, 0));
+			.AddPreReason(2, 0));
 		//4 集命弟子事件
 		eventList.Add(new Event("集命：采集灵草", 1, 100, null, 3, 40)
 			.AddResultArr("领取集命任务，为胡管事采得灵草，得其酬谢。",
@@ -68,7 +68,7 @@ public class EventData
 		eventList.Add(new Event("鹏越天之约", 1, 60, new string[] { "玄阴山脉中心区域" }, 6, 11)
 			.AddResultArr("于玄阴山脉中心区域与鹏越天切磋，不打不相识，结为好友，得赠法器。",
 			"于玄阴山脉中心区域与鹏越天言语不合，就此结怨。")
-			.AddPreReson(3, 0));
+			.AddPreReason(3, 0));
 		//8 筑基
 		eventList.Add(new Event("前人洞府", 1, 100, new string[] { "玄阴山脉核心区域" }, 12, 15)
 			.AddResultArr("于玄阴山脉核心区域发现筑基前辈洞府，得其传承功法。",
@@ -77,7 +77,7 @@ public class EventData
 		eventList.Add(new Event("奼女宗故人", 1, 50, new string[] { "奼女宗" }, 20, 23)
 			.AddResultArr("于奼女宗与薛嫣儿重逢，故人相见，得赠丹药。",
 			"于奼女宗外徘徊良久，终未入内。")
-			.AddPreReson(3, 0));
+			.AddPreReason(3, 0));
 		//10 结丹
 		eventList.Add(new Event("葬龙山脉寻宝", 1, 80, new string[] { "葬龙山脉次外围" }, 16, 19)
 			.AddResultArr("于葬龙山脉次外围斩杀赤鳞火蛇，得其材料。",
@@ -86,12 +86,12 @@ public class EventData
 		eventList.Add(new Event("神凰岛之会", 1, 80, new string[] { "神凰岛" }, 16, 19)
 			.AddResultArr("应鹏越天之邀赴神凰岛论道，得妖兽内丹。",
 			"赴神凰岛论道，与鹏越天反目。")
-			.AddPreReson(7, 0));
+			.AddPreReason(7, 0));
 		//12 元婴，需在葬龙山脉斩杀赤鳞火蛇
 		eventList.Add(new Event("葬龙之秘", 1, 100, new string[] { "葬龙山脉核心区域" }, 20, 40)
 			.AddResultArr("于葬龙山脉核心区域揭开葬龙之秘，得上古妖兽内丹。",
 			"于葬龙山脉核心区域遭遇上古禁制，重伤而退。")
-			.AddPreReson(10, 0));
+			.AddPreReason(10, 0));
 		//13 秘境：血色禁地（MiJingTimes[0]），炼气可入
 		eventList.Add(new Event("进入血色禁地历练", 0, 100, null, 3, 11));
 		//14 秘境：上古遗府（MiJingTimes[1]），筑基、结丹可入

@@ -88,7 +88,7 @@ public class PanelBuGaoGuangChang : MonoBehaviour
         AttendCompetition1.interactable = false;
         AttendCompetition2.interactable = false;
 
-        var currentTime = TimeController.instance.GetCurrentTimeStringArr();
+        var currentTime = TimeController.instance.GetCurrentTimeArr();
 
         //初门判断
         if (currentTime[1] == Date1[2] && currentTime[2] == Date1[3])

@@ -12,7 +12,7 @@ public class PanelKuiLeiGe : MonoBehaviour
 
     private void OnEnable()
     {
-        CheckIfHasGotenKuiLeiAward();
+        CheckIfHasGottenKuiLeiAward();
     }
     // Start is called before the first frame update
     void Start()
@@ -30,7 +30,7 @@ public class PanelKuiLeiGe : MonoBehaviour
         FightController.instance.BeginFight(EnemyData.GetInstance().KuiLeiArr[k], false);
     }
 
-    public static void CheckIfHasGotenKuiLeiAward()
+    public static void CheckIfHasGottenKuiLeiAward()
     {
         Enemy[] kuileiArr = EnemyData.GetInstance().KuiLeiArr;
         for (int i = 0; i < toggleArr.Length; i++)
