@@ -186,10 +186,10 @@ public class ToBuyPanel : MonoBehaviour
         }
     }
 
-    public void ShowItemDetailsPanel(Item item, int temp)
+    public void ShowItemDetailsPanel(Item item, int row)
     {
         DescriptionPanel.SetActive(true);
-        float offset = temp < 5 ? 110 - 130 * temp : -410;
+        float offset = row < 5 ? 110 - 130 * row : -410;
         Description.transform.localPosition = new Vector3(0, offset, 0);
 
         itemName.text = item.itemName;

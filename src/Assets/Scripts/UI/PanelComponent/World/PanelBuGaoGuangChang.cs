@@ -141,10 +141,10 @@ public class PanelBuGaoGuangChang : MonoBehaviour
         chouQian.SetActive(true);
 
 
-        var chouQianButtonArr = chouQian.GetComponentInChildren<Button>();
+        var chouQianButton = chouQian.GetComponentInChildren<Button>();
 
-        chouQianButtonArr.onClick.RemoveAllListeners();
-        chouQianButtonArr.onClick.AddListener(() =>
+        chouQianButton.onClick.RemoveAllListeners();
+        chouQianButton.onClick.AddListener(() =>
         {
             ShowDivideGroupPanel(chouQian);
         });
@@ -232,9 +232,9 @@ public class PanelBuGaoGuangChang : MonoBehaviour
         }
 
         var player = Person.GetInstance();
-        var person = new Enemy(null, player.personName,300, 20, 300, "", "", 40, 25, 350, 80, -1, 2, true);
+        var playerEnemy = new Enemy(null, player.personName,300, 20, 300, "", "", 40, 25, 350, 80, -1, 2, true);
 
-        pointArr[7] = new FightPoint(person);
+        pointArr[7] = new FightPoint(playerEnemy);
 
         for (int i = 0; i < 7; i++)
         {

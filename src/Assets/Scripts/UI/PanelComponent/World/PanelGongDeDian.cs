@@ -169,13 +169,13 @@ public class PanelGongDeDian : MonoBehaviour
         ItemController.AddItemToStorage(FuLuList[i], 1, p.storageList);
     }
 
-    public void ShowItemDetailsPanel(Item item, int temp)
+    public void ShowItemDetailsPanel(Item item, int row)
     {
         DescriptionPanel.SetActive(true);
         float posY;
-        if (temp < 5)
+        if (row < 5)
         {
-            posY = 110 - 130 * temp;
+            posY = 110 - 130 * row;
         }
         else
         {

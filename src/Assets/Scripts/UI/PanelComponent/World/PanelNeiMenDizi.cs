@@ -16,13 +16,13 @@ public class PanelNeiMenDizi : MonoBehaviour
         NeiMenDiZis = transform.Find("bg/Content/ShowPart/NeiMenDiZis").gameObject;
         DiZiToggles = NeiMenDiZis.GetComponentsInChildren<Toggle>();
         List<Enemy> eList = new List<Enemy>();
-        Enemy[] arr1 = EnemyData.GetInstance().NeiMenDiZiArr;
-        Enemy[] arr2 = EnemyData.GetInstance().NeiMenDiZiJingYingArr;
-        foreach (Enemy e in arr2)
+        Enemy[] diZiArr = EnemyData.GetInstance().NeiMenDiZiArr;
+        Enemy[] jingYingArr = EnemyData.GetInstance().NeiMenDiZiJingYingArr;
+        foreach (Enemy e in jingYingArr)
         {
             eList.Add(e);
         }
-        foreach (Enemy e in arr1)
+        foreach (Enemy e in diZiArr)
         {
             eList.Add(e);
         }

@@ -16,13 +16,13 @@ public class PanelWaiMenDiZi : MonoBehaviour
         WaiMenDiZis = transform.Find("bg/Content/ShowPart/WaiMenDiZis").gameObject;
         DiZiToggles = WaiMenDiZis.GetComponentsInChildren<Toggle>();
         List<Enemy> eList = new List<Enemy>();
-        Enemy[] arr1 = EnemyData.GetInstance().WaiMenDiZiArr;
-        Enemy[] arr2 = EnemyData.GetInstance().WaiMenDiZiJingYingArr;
-        foreach (Enemy e in arr2)
+        Enemy[] diZiArr = EnemyData.GetInstance().WaiMenDiZiArr;
+        Enemy[] jingYingArr = EnemyData.GetInstance().WaiMenDiZiJingYingArr;
+        foreach (Enemy e in jingYingArr)
         {
             eList.Add(e);
         }
-        foreach (Enemy e in arr1)
+        foreach (Enemy e in diZiArr)
         {
             eList.Add(e);
         }

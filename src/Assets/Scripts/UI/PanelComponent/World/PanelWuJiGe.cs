@@ -195,12 +195,12 @@ public class PanelWuJiGe : MonoBehaviour
         {
             int temp = i;
             WuJiBuySlot buySlot = (WuJiBuySlot)BuyButtonArr[i].transform.parent.GetComponent(typeof(WuJiBuySlot));
-            BuyButtonArr[i].onValueChanged.AddListener(delegate (bool b) { BuyDanYaoThisLine(buySlot.slotItem,BuyButtonArr[temp]); });
+            BuyButtonArr[i].onValueChanged.AddListener(delegate (bool b) { BuyWuJiThisLine(buySlot.slotItem,BuyButtonArr[temp]); });
             DetailButtonArr[i].onClick.AddListener(delegate () { ShowItemDetailsPanel(buySlot.slotItem, temp); });
         }
     }
 
-    void BuyDanYaoThisLine(Item item,Toggle button)
+    void BuyWuJiThisLine(Item item,Toggle button)
     {
         Person p = Person.GetInstance();
         if (p.gongxianPoints < item.needGongXianDian)
@@ -215,13 +215,13 @@ public class PanelWuJiGe : MonoBehaviour
         button.interactable = false;
     }
 
-    public void ShowItemDetailsPanel(Item item, int temp)
+    public void ShowItemDetailsPanel(Item item, int row)
     {
         DescriptionPanel.SetActive(true);
         float posY;
-        if (temp < 3)
+        if (row < 3)
         {
-            posY = 90 - 130 * temp;
+            posY = 90 - 130 * row;
         }
         else
         {
