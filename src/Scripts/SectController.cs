@@ -125,26 +125,26 @@ public class SectController : MonoBehaviour
 
     public void CalculateSectCompetitionCount()
     {
-        long[] currentTime = TimeController.instance.GetCurrentTimeArr();
+        long[] currentDate = TimeController.instance.GetCurrentTimeArr();
         // 年 天 月 日
         //第一类大比
         long lastTime1 = TimeController.instance.GetTimeByYearMonthDay(date1[0], date1[2], date1[3]);
-        long currentTime1 = TimeController.instance.GetTimeByYearMonthDay(currentTime[0], currentTime[1], currentTime[2]);
+        long currentTime = TimeController.instance.GetTimeByYearMonthDay(currentDate[0], currentDate[1], currentDate[2]);
         
-        while (lastTime1 < currentTime1)
+        while (lastTime1 < currentTime)
         {
             lastTime1 = lastTime1 + 96 * 360 * date1[1];//日天数为96 月天数为360天
         }
-        CountTime1.text = ((lastTime1 - currentTime1) / 96).ToString();
+        CountTime1.text = ((lastTime1 - currentTime) / 96).ToString();
 
         //第二类大比
         long lastTime2 = TimeController.instance.GetTimeByYearMonthDay(date2[0], date2[2], date2[3]);
 
-        while (lastTime2 < currentTime1)
+        while (lastTime2 < currentTime)
         {
             lastTime2 = lastTime2 + 96 * 360 * date2[1];//日天数为96 月天数为360天
         }
-        CountTime2.text = ((lastTime2 - currentTime1) / 96).ToString();
+        CountTime2.text = ((lastTime2 - currentTime) / 96).ToString();
 
     }
 

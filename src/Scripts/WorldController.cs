@@ -40,7 +40,7 @@ public class WorldController : MonoBehaviour
     public Text FindEventTimeText;
     public Text EventPrinter;
     private string[] FindEventTimeStr = new string[] { "4时辰", "4时辰", "3天", "3天", "15天", "1个月" };
-    private long[] FindEventTimeStamp = new long[] { 32, 32, 288, 288, 1440, 2880 };
+    private long[] FindEventTimeCost = new long[] { 32, 32, 288, 288, 1440, 2880 };
     private int EventFindTimes;
     private List<GameObject> hideEventList = new List<GameObject>();
     private GameObject HideEvent;
@@ -172,33 +172,33 @@ public class WorldController : MonoBehaviour
     //解析对话并列出
     public void TransformStoryToConversation(TextAsset file, List<List<Conversation>> list)
     {
-        string[] temp = file.text.Split('@');
-        for (int i = 0; i < temp.Length; i++)
+        string[] eventTexts = file.text.Split('@');
+        for (int i = 0; i < eventTexts.Length; i++)
         {
-            if (temp[i].Length <= 1)
+            if (eventTexts[i].Length <= 1)
                 break;
             List<Conversation> conList = new List<Conversation>();
-            string[] store = temp[i].Substring(0, temp[i].Length - 1).Split('|');
-            for (int j = 0; j < store.Length; j++)
+            string[] conversationTexts = eventTexts[i].Substring(0, eventTexts[i].Length - 1).Split('|');
+            for (int j = 0; j < conversationTexts.Length; j++)
             {
-                if (store[j][0] == '\n' || store[j][0] == '\r')
+                if (conversationTexts[j][0] == '\n' || conversationTexts[j][0] == '\r')
                 {
-                    store[j] = store[j].Substring(2);
+                    conversationTexts[j] = conversationTexts[j].Substring(2);
                 }
-                string[] tem = store[j].Split('$');
+                string[] textAndAnswers = conversationTexts[j].Split('$');
                 Conversation con = new Conversation();
                 con.father = conList;
-                con.str = tem[0];
+                con.str = textAndAnswers[0];
                 conList.Add(con);
-                if (tem.Length > 1)
+                if (textAndAnswers.Length > 1)
                 {
-                    string[] storage = tem[1].Split('\n');
-                    for (int k = 0; k < storage.Length; k++)
+                    string[] answerLines = textAndAnswers[1].Split('\n');
+                    for (int k = 0; k < answerLines.Length; k++)
                     {
-                        string[] last = storage[k].Split('#');
+                        string[] answerParts = answerLines[k].Split('#');
                         Sentence sen = new Sentence();
-                        sen.nextConversation = Convert.ToInt32(last[0]);
-                        sen.str = last[1];
+                        sen.nextConversation = Convert.ToInt32(answerParts[0]);
+                        sen.str = answerParts[1];
                         con.senList.Add(sen);
                     }
                 }
@@ -354,18 +354,18 @@ public class WorldController : MonoBehaviour
                 string findTimeCost = FindEventTimeStr[EventFindTimes > 5 ? 5 : EventFindTimes];
                 FindEventTimeText.text = "(花费" + findTimeCost + ")";
                 HideEvent = currentLocation.itsObject.transform.Find("event/HideEvent").gameObject;
-                Image[] temp = HideEvent.GetComponentsInChildren<Image>();
-                foreach (Image i in temp)
+                Image[] hideImages = HideEvent.GetComponentsInChildren<Image>();
+                foreach (Image image in hideImages)
                 {
-                    if (i.gameObject.name.IndexOf("YaoShou") > -1)
+                    if (image.gameObject.name.IndexOf("YaoShou") > -1)
                     {
-                        i.gameObject.SetActive(false);
-                        hideEventList.Add(i.gameObject);
+                        image.gameObject.SetActive(false);
+                        hideEventList.Add(image.gameObject);
                     }
-                    if (i.gameObject.name.IndexOf("Place") > -1)
+                    if (image.gameObject.name.IndexOf("Place") > -1)
                     {
-                        i.gameObject.SetActive(false);
-                        hideEventList.Add(i.gameObject);
+                        image.gameObject.SetActive(false);
+                        hideEventList.Add(image.gameObject);
                     }
                 }
             }
@@ -465,9 +465,9 @@ public class WorldController : MonoBehaviour
         if (preResonList != null && preResonList.Count > 0)
         {
             bool ifHappen = true;
-            foreach (int[] tempP in preResonList)
+            foreach (int[] preReason in preResonList)
             {
-                if (!EventData.GetInstance().eventList[tempP[0]].resultBool[tempP[1]])
+                if (!EventData.GetInstance().eventList[preReason[0]].resultBool[preReason[1]])
                 {
                     ifHappen = false; break;
                 }
@@ -488,13 +488,13 @@ public class WorldController : MonoBehaviour
     public void ClickFindEventButton()
     {
         string findTimeCost = FindEventTimeStr[EventFindTimes > 5 ? 5 : EventFindTimes];
-        TimeController.instance.UpdateTopTime(FindEventTimeStamp[EventFindTimes > 5 ? 5 : EventFindTimes]);
+        TimeController.instance.UpdateTopTime(FindEventTimeCost[EventFindTimes > 5 ? 5 : EventFindTimes]);
 
         EventFindTimes++;
         string nextFindTimeCost = FindEventTimeStr[EventFindTimes > 5 ? 5 : EventFindTimes];
         FindEventTimeText.text = "(花费" + nextFindTimeCost + ")";
 
-        int eventOrNot = UnityEngine.Random.Range(0, 100);
+        int randomStart = UnityEngine.Random.Range(0, 100);
         List<int> EventListOpen = CheckIfEventHappen();
         for (int i = 0; i < EventListOpen.Count; i++)
         {
@@ -516,31 +516,31 @@ public class WorldController : MonoBehaviour
         {
             if (HideEvent != null)
                 HideEvent.SetActive(true);
-            int tempInt1 = eventOrNot % hideEventList.Count;
-            int tempInt2 = 0;
-            while (hideEventList[tempInt1].activeSelf)
+            int hideIndex = randomStart % hideEventList.Count;
+            int triedCount = 0;
+            while (hideEventList[hideIndex].activeSelf)
             {
-                tempInt2++;
-                if (tempInt2 >= hideEventList.Count)
+                triedCount++;
+                if (triedCount >= hideEventList.Count)
                     break;
-                tempInt1++;
-                if (tempInt1 > hideEventList.Count - 1)
+                hideIndex++;
+                if (hideIndex > hideEventList.Count - 1)
                 {
-                    tempInt1 = 0;
+                    hideIndex = 0;
                 }
             }
             string updText = "搜寻了" + findTimeCost + "，一无所获\n";
-            if (tempInt2 < hideEventList.Count)
+            if (triedCount < hideEventList.Count)
             {
-                hideEventList[tempInt1].SetActive(true);
-                if (hideEventList[tempInt1].name.IndexOf("YaoShou") > -1)
+                hideEventList[hideIndex].SetActive(true);
+                if (hideEventList[hideIndex].name.IndexOf("YaoShou") > -1)
                 {
-                    hideEventList[tempInt1].transform.localPosition = new Vector3(UnityEngine.Random.Range(-400f, 400f), UnityEngine.Random.Range(-400f, 400f), 0);
-                    updText = "搜寻了" + findTimeCost + "，发现一只" + hideEventList[tempInt1].transform.Find("Name").GetComponent<Text>().text + "\n";
+                    hideEventList[hideIndex].transform.localPosition = new Vector3(UnityEngine.Random.Range(-400f, 400f), UnityEngine.Random.Range(-400f, 400f), 0);
+                    updText = "搜寻了" + findTimeCost + "，发现一只" + hideEventList[hideIndex].transform.Find("Name").GetComponent<Text>().text + "\n";
                 }
-                else if (hideEventList[tempInt1].name.IndexOf("Place") > -1)
+                else if (hideEventList[hideIndex].name.IndexOf("Place") > -1)
                 {
-                    updText = "搜寻了" + findTimeCost + "，发现一处地点：" + hideEventList[tempInt1].transform.Find("Name").GetComponent<Text>().text + "\n";
+                    updText = "搜寻了" + findTimeCost + "，发现一处地点：" + hideEventList[hideIndex].transform.Find("Name").GetComponent<Text>().text + "\n";
                 }
             }
             string storeText = EventPrinter.text;

@@ -87,10 +87,10 @@ public class WaitingLevelUpBar : MonoBehaviour {
                 case 32:
                 case 36:
                 case 40:
-                    personInstance.fieldCurrent = (int)((double)personInstance.fieldCurrent * 1.4);
+                    personInstance.fieldCurrent = (int)(personInstance.fieldCurrent * 1.4);
                     break;
                 default:
-                    personInstance.fieldCurrent = (int)((double)personInstance.fieldCurrent * 1.1);
+                    personInstance.fieldCurrent = (int)(personInstance.fieldCurrent * 1.1);
                     break;
             }
             personInstance.maxAge = personInstance.ageMaxArr[personInstance.fieldIndex];
@@ -111,9 +111,9 @@ public class WaitingLevelUpBar : MonoBehaviour {
             PersonController.instance.ShowFieldsOnLoad();
 
             MemoryData mDataSuccess = MemoryData.GetInstance();
-            List<string> memoryRanklocalSuccess = mDataSuccess.memoryList;
-            int indexSuccess = MemoryData.GetInstance().rank;
-            memoryRanklocalSuccess[indexSuccess] = memoryRanklocalSuccess[indexSuccess] + TimeController.instance.TranslateNumToTimeText(personInstance.currentTime) + 
+            List<string> memoryList = mDataSuccess.memoryList;
+            int rank = MemoryData.GetInstance().rank;
+            memoryList[rank] = memoryList[rank] + TimeController.instance.TranslateNumToTimeText(personInstance.currentTime) + 
                 "，经过一番苦修，突破" + personInstance.fieldTextArr[personInstance.fieldIndex] + "成功。\n\r";
      
             if (personInstance.fieldIndex > mDataSuccess.highestField)
@@ -143,9 +143,9 @@ public class WaitingLevelUpBar : MonoBehaviour {
 
             PersonController.instance.ShowFieldsOnLoad();
             MemoryData mDataFail = MemoryData.GetInstance();
-            List<string> memoryRanklocalFail = mDataFail.memoryList;
-            int indexFail = MemoryData.GetInstance().rank;
-            memoryRanklocalFail[indexFail] = memoryRanklocalFail[indexFail]  + TimeController.instance.TranslateNumToTimeText(personInstance.currentTime) +
+            List<string> memoryList = mDataFail.memoryList;
+            int rank = MemoryData.GetInstance().rank;
+            memoryList[rank] = memoryList[rank]  + TimeController.instance.TranslateNumToTimeText(personInstance.currentTime) +
                 "，突破" + personInstance.fieldTextArr[personInstance.fieldIndex+1] + "失败，修为大减，根基亦损。仙路漫漫，虽九死其尤未悔。\n\r";
           
             mDataFail.thisContinueTuPoFailTimes += 1;

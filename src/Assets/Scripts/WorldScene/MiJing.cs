@@ -28,15 +28,15 @@ public class MiJing : MonoBehaviour
         eventIndex = System.Convert.ToInt32(name.Substring(16, 3));
 
         int nextOpenYear = startYear;
-        int currOpenYear = EventData.GetInstance().MiJingTimes[mjIndex];
-        long[] arr = TimeController.instance.GetCurrentTimeArr();
-        while(nextOpenYear < arr[0] + 1)
+        int lastEnteredYear = EventData.GetInstance().MiJingTimes[mjIndex];
+        long[] currentDate = TimeController.instance.GetCurrentTimeArr();
+        while(nextOpenYear < currentDate[0] + 1)
         {
             nextOpenYear += intervalYear;
         }
             OpenTime.text = nextOpenYear + "年";
         
-        if (arr[0] + 1 == nextOpenYear && currOpenYear != nextOpenYear)
+        if (currentDate[0] + 1 == nextOpenYear && lastEnteredYear != nextOpenYear)
         {
             //进入游玩, 判断是否满足条件
             Event currEvent = EventData.GetInstance().eventList[eventIndex];
