@@ -80,9 +80,9 @@ public class FightController : MonoBehaviour
     Button[] BeginButtonArr = new Button[6];
     Button[] StopButtonArr = new Button[6];
     int[] prepareTimeArr = new int[6];
-    float[] prepTimeArr = new float[6];
+    float[] chargedTimeArr = new float[6];
     Text[] needSpiritTextArr = new Text[6];
-    bool[] wjBool = new bool[6];
+    bool[] wujiCharging = new bool[6];
 
     public int spiritLeft;
     public Text SpiritLeft;
@@ -200,9 +200,9 @@ public class FightController : MonoBehaviour
         wuqiDamageArr[6] = 1;
         for (int i = 0; i < 6; i++)
         {
-            prepTimeArr[i] = 0;
+            chargedTimeArr[i] = 0;
             prepareTimeArr[i] = 0;
-            wjBool[i] = false;
+            wujiCharging[i] = false;
             personDamageArr[i] = 0;
             personDamageExplainArr[i + 1] = "";
             personDamageTextArr[i + 1].text = "";
@@ -345,10 +345,10 @@ public class FightController : MonoBehaviour
         //武技拖着等准备
         for (int i = 0; i < 6; i++)
         {
-            if (wjBool[i])
+            if (wujiCharging[i])
             {
-                prepTimeArr[i] += Time.deltaTime * speed;
-                skillSliderArr[i].value = (int)(prepTimeArr[i] * 100 / prepareTimeArr[i]);
+                chargedTimeArr[i] += Time.deltaTime * speed;
+                skillSliderArr[i].value = (int)(chargedTimeArr[i] * 100 / prepareTimeArr[i]);
             }
             if (skillSliderArr[i].value >= 100 && personDamageArr[i] == 0)
             {
@@ -372,39 +372,39 @@ public class FightController : MonoBehaviour
             if (Convert.ToInt64(HuDunLeft.text) > 0)
             {
                 // 减 enemyDamage
-                long temp = Convert.ToInt64(HuDunLeft.text) - enemyDamage; 
-                HuDunLeft.text = temp.ToString();
-                HuDunBarValue.value = (int)(temp * 100 / (Person.GetInstance().fieldCurrent*0.05));
+                long left = Convert.ToInt64(HuDunLeft.text) - enemyDamage; 
+                HuDunLeft.text = left.ToString();
+                HuDunBarValue.value = (int)(left * 100 / (Person.GetInstance().fieldCurrent*0.05));
             }
             if (!isQieCuo && Convert.ToInt64(HuDunLeft.text) <= 0)
             {
                 HuDunLeft.text = "0";
                 //减 enemy damage to Tipo 
-                long temp = Convert.ToInt64(TiPoLeft.text) - enemyDamage;
-                TiPoLeft.text = temp.ToString();
-                TiPoBarValue.value = (int)(temp * 100 / (Person.GetInstance().tipo * 5));
+                long left = Convert.ToInt64(TiPoLeft.text) - enemyDamage;
+                TiPoLeft.text = left.ToString();
+                TiPoBarValue.value = (int)(left * 100 / (Person.GetInstance().tipo * 5));
             }
             if (Convert.ToInt64(EnemyHuDunLeft.text) > 0)
             {
                 //personDamage 
-                long temp = Convert.ToInt64(EnemyHuDunLeft.text) - personTotalDamage; 
-                EnemyHuDunLeft.text = temp.ToString();
-                EnemyHuDunBarValue.value = (int)(temp * 100f / EneHuDunWhole);
+                long left = Convert.ToInt64(EnemyHuDunLeft.text) - personTotalDamage; 
+                EnemyHuDunLeft.text = left.ToString();
+                EnemyHuDunBarValue.value = (int)(left * 100f / EneHuDunWhole);
             }
             if (!isQieCuo && Convert.ToInt64(EnemyHuDunLeft.text) <= 0)
             {
                 EnemyHuDunLeft.text = "0";
                 //减 personDamage to EnemyTipo
-                long temp = Convert.ToInt64(EnemyTiPoLeft.text) - personTotalDamage;
-                EnemyTiPoLeft.text = temp.ToString();
-                EnemyTiPoBarValue.value = (int)(temp * 100 / EneTiPoWhole);
+                long left = Convert.ToInt64(EnemyTiPoLeft.text) - personTotalDamage;
+                EnemyTiPoLeft.text = left.ToString();
+                EnemyTiPoBarValue.value = (int)(left * 100 / EneTiPoWhole);
             }
             time = 0;
         }
 
         if (time >= 0.6f)
         {
-            for(int i=0;i<6;i++)
+            for(int i=0;i<personDamageArr.Length;i++)
             {
                 if(personDamageArr[i] != 0)
                     personDamageTextArr[i+1].text = "-" + (long)(personDamageArr[i] * wuqiDamageArr[i+1]);
@@ -447,8 +447,8 @@ public class FightController : MonoBehaviour
             if (Convert.ToInt32(TiPoLeft.text) <= 0)
             {
                 List<string> memoryList = MemoryData.GetInstance().memoryList;
-                int i = MemoryData.GetInstance().rank;
-                memoryList[i] += TimeController.instance.TranslateNumToTimeText( person.currentTime) + "，与" + theEnemy.enemyName + "战斗，不敌，身陨魂灭。\n\r";
+                int rank = MemoryData.GetInstance().rank;
+                memoryList[rank] += TimeController.instance.TranslateNumToTimeText( person.currentTime) + "，与" + theEnemy.enemyName + "战斗，不敌，身陨魂灭。\n\r";
                 GameSaveManager.instance.SaveGame();
                 EnemyData.GetInstance().gameOver = true;
 
@@ -502,7 +502,7 @@ public class FightController : MonoBehaviour
     {
         Person person = Person.GetInstance();
         wuqiDamageArr[0] = 1+AttackWuQi.generalBuff;
-        for (int i = 1;i<7;i++)
+        for (int i = 1;i<wuqiDamageArr.Length;i++)
         {
             if(person.wujiInfoList.Count >= i && person.wujiInfoList[i-1].wuji.wuQivariety == AttackWuQi.wuQivariety)
             {
@@ -519,7 +519,7 @@ public class FightController : MonoBehaviour
 
     public void CancelWuQiDamageBuff()
     {
-        for (int i = 0;i< 7;i++)
+        for (int i = 0;i< wuqiDamageArr.Length;i++)
         {
             wuqiDamageArr[i] = 1;
         }
@@ -527,21 +527,21 @@ public class FightController : MonoBehaviour
         SpiritLeft.text = spiritLeft.ToString();
     }
 
-    public void ShowDanYaoRegenerationText(int i)
+    public void ShowDanYaoRegenerationText(int amount)
     {
         personRegenerationTextArr[0].gameObject.SetActive(true);
-        personRegenerationTextArr[0].text = "+" + i;
+        personRegenerationTextArr[0].text = "+" + amount;
         personRegenerationTextArr[0].gameObject.GetComponent<Animator>().Play("personRegeneration");
         if (Convert.ToInt32(HuDunLeft.text) > 0)
         {
-            int t = Convert.ToInt32(HuDunLeft.text) + i;
-            if (t > Person.GetInstance().fieldCurrent * 0.05)
+            int huDun = Convert.ToInt32(HuDunLeft.text) + amount;
+            if (huDun > Person.GetInstance().fieldCurrent * 0.05)
             {
                 HuDunLeft.text = ((long)(Person.GetInstance().fieldCurrent * 0.05)).ToString();
             }
             else
             {
-                HuDunLeft.text = t.ToString();
+                HuDunLeft.text = huDun.ToString();
             }
             HuDunBarValue.value = (int)((Convert.ToInt32(HuDunLeft.text) * 100 / (Person.GetInstance().fieldCurrent * 0.05)));
         }
@@ -555,26 +555,26 @@ public class FightController : MonoBehaviour
     //战斗时加速
     public void AddFightSpeed()
     {
-        int i = Convert.ToInt32(FightSpeedNumText.text);
-        if (i <= 3)
+        int fightSpeed = Convert.ToInt32(FightSpeedNumText.text);
+        if (fightSpeed <= 3)
         {
-            i++;
+            fightSpeed++;
         }
-        FightSpeedNumText.text = i.ToString();
-        Time.timeScale = i;
-        lockedTimeScale = i;
+        FightSpeedNumText.text = fightSpeed.ToString();
+        Time.timeScale = fightSpeed;
+        lockedTimeScale = fightSpeed;
     }
 
     public void SubstractFightSpeed()
     {
-        int i = Convert.ToInt32(FightSpeedNumText.text);
-        if (i >= 2)
+        int fightSpeed = Convert.ToInt32(FightSpeedNumText.text);
+        if (fightSpeed >= 2)
         {
-            i--;
+            fightSpeed--;
         }
-        FightSpeedNumText.text = i.ToString();
-        Time.timeScale = i;
-        lockedTimeScale = i;
+        FightSpeedNumText.text = fightSpeed.ToString();
+        Time.timeScale = fightSpeed;
+        lockedTimeScale = fightSpeed;
     }
 
     void ShowFightVictoryInfo()
@@ -582,10 +582,10 @@ public class FightController : MonoBehaviour
         FightVictory.SetActive(true);
         GetWuXueGanWu.text = "0";
 
-        int time = ((int)Mathf.Pow(globaltime, 0.5f) )+2;        //計算用了多少時辰，小於一時辰的都會進位到一時辰
-        TimeController.instance.UpdateTopTime(time);
-        FightHours.text = (time / 8).ToString();
-        FightMinutes.text = (time % 8).ToString();
+        int fightTime = ((int)Mathf.Pow(globaltime, 0.5f) )+2;        //計算用了多少時辰，小於一時辰的都會進位到一時辰
+        TimeController.instance.UpdateTopTime(fightTime);
+        FightHours.text = (fightTime / 8).ToString();
+        FightMinutes.text = (fightTime % 8).ToString();
 
         Person person = Person.GetInstance();
 
@@ -631,10 +631,10 @@ public class FightController : MonoBehaviour
     {
         FightDefeat.SetActive(true);
 
-        int time = ((int)Mathf.Pow(globaltime, 0.5f)) + 2;        //計算用了多少時辰，小於一時辰的都會進位到一時辰
-        TimeController.instance.UpdateTopTime(time);
-        FightDefeat.transform.Find("Panel/FightTimeText/FightHours").GetComponent<Text>().text = (time / 8).ToString();
-        FightDefeat.transform.Find("Panel/FightTimeText/FightMinutes").GetComponent<Text>().text = (time % 8).ToString();
+        int fightTime = ((int)Mathf.Pow(globaltime, 0.5f)) + 2;        //計算用了多少時辰，小於一時辰的都會進位到一時辰
+        TimeController.instance.UpdateTopTime(fightTime);
+        FightDefeat.transform.Find("Panel/FightTimeText/FightHours").GetComponent<Text>().text = (fightTime / 8).ToString();
+        FightDefeat.transform.Find("Panel/FightTimeText/FightMinutes").GetComponent<Text>().text = (fightTime % 8).ToString();
     }
 
     public void CreateConsumeSlot(Item item, int num, GameObject slotGrid)
@@ -693,7 +693,7 @@ public class FightController : MonoBehaviour
             AlertPanel.SetActive(true);
             return;
         }
-        wjBool[k] = true;
+        wujiCharging[k] = true;
         BeginButtonArr[k].gameObject.SetActive(false);
         StopButtonArr[k].gameObject.SetActive(true);
         spiritLeft -= person.wujiInfoList[k].wuji.needSpirit;
@@ -703,12 +703,12 @@ public class FightController : MonoBehaviour
     void ClickStopButton(int k)
     {
         Person person = Person.GetInstance();
-        wjBool[k] = false;
+        wujiCharging[k] = false;
         skillAnimators[k].speed = 0;
         StopButtonArr[k].gameObject.SetActive(false);
         BeginButtonArr[k].gameObject.SetActive(true);
         skillSliderArr[k].value = 0;
-        prepTimeArr[k] = 0;
+        chargedTimeArr[k] = 0;
 
         spiritLeft += person.wujiInfoList[k].wuji.needSpirit;
         SpiritLeft.text = spiritLeft.ToString();
