@@ -32,7 +32,7 @@ public class JiuChongTianController: MonoBehaviour
     {
         Title.text = titleList[index];
         Pressure.text = "空间之力        " + pressureTextList[index] + "体魄当量";
-        long PercentNum = (long)(((float)(pressureList[index] * 1) / (float)Person.GetInstance().tipo) * 100);
+        long PercentNum = (long)(pressureList[index] / Person.GetInstance().tipo * 100);
         string limit = "    (已达极限)";
         if(PercentNum >= 100)
         {
