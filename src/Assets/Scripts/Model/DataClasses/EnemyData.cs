@@ -31,140 +31,140 @@ public class EnemyData
 
 	private EnemyData(bool b)
 	{
-		WorldController cI = WorldController.instance;
+		WorldController world = WorldController.instance;
 		//男模型
-		string aChGM01_2 = "enemyMale/面具男01";
-		string bChNM03_2 = "enemyMale/男修01";
-		string cChNM03_2 = "enemyMale/男修02";
-		string dChWBTK01_4 = "enemyMale/男修03";
-		string eChLHND01_4 = "enemyMale/男修04";
-		string fChJiQ01_4 = "enemyMale/男修05";
-		string gChHJB01_4 = "enemyMale/男修06";
-		string hChNM06_3 = "enemyMale/男修07";
-		string iChNM01_3 = "enemyMale/男修08";
-		string jChNM04_3 = "enemyMale/男修09";
-		string kChChBJ01_4 = "enemyMale/男修10";
-		string lChJSX01_7 = "enemyFemale/女修01";
-		string mChWHX01_7 = "enemyFemale/女修02";
-		string nChGD19 = "enemyFemale/女修03";
-		string oChQMY01_7 = "enemyFemale/女主";
-		string pChXYR01_8 = "enemyFemale/薛嫣儿";
+		string mianJuNan01 = "enemyMale/面具男01";
+		string nanXiu01 = "enemyMale/男修01";
+		string nanXiu02 = "enemyMale/男修02";
+		string nanXiu03 = "enemyMale/男修03";
+		string nanXiu04 = "enemyMale/男修04";
+		string nanXiu05 = "enemyMale/男修05";
+		string nanXiu06 = "enemyMale/男修06";
+		string nanXiu07 = "enemyMale/男修07";
+		string nanXiu08 = "enemyMale/男修08";
+		string nanXiu09 = "enemyMale/男修09";
+		string nanXiu10 = "enemyMale/男修10";
+		string nvXiu01 = "enemyFemale/女修01";
+		string nvXiu02 = "enemyFemale/女修02";
+		string nvXiu03 = "enemyFemale/女修03";
+		string nvZhu = "enemyFemale/女主";
+		string xueYanEr = "enemyFemale/薛嫣儿";
 
-		string[] maleName = new string[]{bChNM03_2 ,cChNM03_2 ,dChWBTK01_4 ,eChLHND01_4 ,fChJiQ01_4 ,gChHJB01_4 ,hChNM06_3 ,iChNM01_3 ,jChNM04_3 ,kChChBJ01_4 ,lChJSX01_7 ,mChWHX01_7 ,nChGD19};
+		string[] diZiSprites = new string[]{nanXiu01 ,nanXiu02 ,nanXiu03 ,nanXiu04 ,nanXiu05 ,nanXiu06 ,nanXiu07 ,nanXiu08 ,nanXiu09 ,nanXiu10 ,nvXiu01 ,nvXiu02 ,nvXiu03};
 
 		KuiLeiArr[0] = new Enemy("Sect/KuiLei/傀儡01", "傀儡一号", 80 , 20 , 300,"降龙十八掌" ,"九阳神功", 40, 12, 350, 80,1,1, true);
-        KuiLeiArr[0].rewardList.Add(new ItemInfo(cI.DanYaoList[0],2));
+        KuiLeiArr[0].rewardList.Add(new ItemInfo(world.DanYaoList[0],2));
         KuiLeiArr[1] = new Enemy("Sect/KuiLei/傀儡02", "傀儡二号", 240, 300, 300, "降龙十八掌", "九阳神功", 60, 44, 550, 120, 1, 1, true);
-        KuiLeiArr[1].rewardList.Add(new ItemInfo(cI.DanYaoList[0], 4));
+        KuiLeiArr[1].rewardList.Add(new ItemInfo(world.DanYaoList[0], 4));
         KuiLeiArr[2] = new Enemy("Sect/KuiLei/傀儡03", "傀儡三号", 560, 1500, 300, "降龙十八掌", "九阳神功", 90, 125, 1200, 200, 1, 1, true);
-        KuiLeiArr[2].rewardList.Add(new ItemInfo(cI.DanYaoList[0], 6));
+        KuiLeiArr[2].rewardList.Add(new ItemInfo(world.DanYaoList[0], 6));
         KuiLeiArr[3] = new Enemy("Sect/KuiLei/傀儡03", "傀儡四号", 1500, 4500, 300, "降龙十八掌", "九阳神功", 90, 310, 1200, 200, 1, 1, true);
-        KuiLeiArr[3].rewardList.Add(new ItemInfo(cI.DanYaoList[0],8));
+        KuiLeiArr[3].rewardList.Add(new ItemInfo(world.DanYaoList[0],8));
 
-		RoleArr[0] = new Enemy(oChQMY01_7, "秦梦瑶", 28000 , 1500 , 300,"降龙十八掌" ,"九阳神功", 90, 372, 1200, 200,1,20, true);
-        RoleArr[1] = new Enemy(dChWBTK01_4, "胡管事", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
-        RoleArr[2] = new Enemy(kChChBJ01_4, "远房表弟", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
-        RoleArr[3] = new Enemy(hChNM06_3, "秦氏少年", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
-        RoleArr[4] = new Enemy(aChGM01_2, "老薛", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
-        RoleArr[5] = new Enemy(pChXYR01_8, "薛嫣儿", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
-        RoleArr[6] = new Enemy(jChNM04_3, "鹏越天", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
+		RoleArr[0] = new Enemy(nvZhu, "秦梦瑶", 28000 , 1500 , 300,"降龙十八掌" ,"九阳神功", 90, 372, 1200, 200,1,20, true);
+        RoleArr[1] = new Enemy(nanXiu03, "胡管事", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
+        RoleArr[2] = new Enemy(nanXiu10, "远房表弟", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
+        RoleArr[3] = new Enemy(nanXiu07, "秦氏少年", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
+        RoleArr[4] = new Enemy(mianJuNan01, "老薛", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
+        RoleArr[5] = new Enemy(xueYanEr, "薛嫣儿", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
+        RoleArr[6] = new Enemy(nanXiu09, "鹏越天", 28000, 1500, 300, "降龙十八掌", "九阳神功", 90, 372, 1200, 200, 1, 20, true);
 
         YaoShouArr[0] = new Enemy(null, "黑风鬼狼", 130, 200, 300, "降龙十八掌", "九阳神功", 40, 56, 350, 80, -1, 10, false);
         
-        YaoShouArr[0].rewardList.Add(new ItemInfo(cI.CaiLiaoList[0], 7));
+        YaoShouArr[0].rewardList.Add(new ItemInfo(world.CaiLiaoList[0], 7));
 
         YaoShouArr[1] = new Enemy(null, "四翼犀鸟", 150, 250, 300, "降龙十八掌", "九阳神功", 40, 62, 350, 80, -1, 11, false);
-        YaoShouArr[1].rewardList.Add(new ItemInfo(cI.CaiLiaoList[0], 6));
+        YaoShouArr[1].rewardList.Add(new ItemInfo(world.CaiLiaoList[0], 6));
         YaoShouArr[20] = new Enemy(null, "闪电雕", 1200, 350, 500, "降龙十八掌", "九阳神功", 40, 245, 350, 80, -1, 110, false);
-        YaoShouArr[20].rewardList.Add(new ItemInfo(cI.CaiLiaoList[1], 4));
+        YaoShouArr[20].rewardList.Add(new ItemInfo(world.CaiLiaoList[1], 4));
         YaoShouArr[21] = new Enemy(null, "双头蟒", 1400, 380, 500, "降龙十八掌", "九阳神功", 40, 290, 350, 80, -1, 120, false);
-        YaoShouArr[21].rewardList.Add(new ItemInfo(cI.CaiLiaoList[1], 5));
+        YaoShouArr[21].rewardList.Add(new ItemInfo(world.CaiLiaoList[1], 5));
         YaoShouArr[40] = new Enemy(null, "赤鳞火蛇", 4200, 3500, 800, "降龙十八掌", "九阳神功", 40, 700, 350, 80, -1, 1400, false);
-        YaoShouArr[40].rewardList.Add(new ItemInfo(cI.CaiLiaoList[2], 4));
+        YaoShouArr[40].rewardList.Add(new ItemInfo(world.CaiLiaoList[2], 4));
         YaoShouArr[41] = new Enemy(null, "银月鲛", 4800, 4100, 800, "降龙十八掌", "九阳神功", 40, 850, 350, 80, -1, 1520, false);
-        YaoShouArr[41].rewardList.Add(new ItemInfo(cI.CaiLiaoList[2], 3));
+        YaoShouArr[41].rewardList.Add(new ItemInfo(world.CaiLiaoList[2], 3));
         YaoShouArr[60] = new Enemy(null, "幻影凶虎", 45000, 16000, 1200, "降龙十八掌", "九阳神功", 40, 7600, 350, 80, -1, 12000, false);
-        YaoShouArr[60].rewardList.Add(new ItemInfo(cI.CaiLiaoList[3], 3));
-        YaoShouArr[60].rewardList.Add(new ItemInfo(cI.DanYaoList[5], 1));
+        YaoShouArr[60].rewardList.Add(new ItemInfo(world.CaiLiaoList[3], 3));
+        YaoShouArr[60].rewardList.Add(new ItemInfo(world.DanYaoList[5], 1));
         YaoShouArr[61] = new Enemy(null, "魔云豹", 108000, 17000, 1200, "降龙十八掌", "九阳神功", 40, 27000, 500, 80, -1, 14000, false);
-        YaoShouArr[61].rewardList.Add(new ItemInfo(cI.CaiLiaoList[3], 2));
-        YaoShouArr[61].rewardList.Add(new ItemInfo(cI.DanYaoList[5], 1));
+        YaoShouArr[61].rewardList.Add(new ItemInfo(world.CaiLiaoList[3], 2));
+        YaoShouArr[61].rewardList.Add(new ItemInfo(world.DanYaoList[5], 1));
         YaoShouArr[62] = new Enemy(null, "黑背隐狐", 15000, 3000, 1200, "降龙十八掌", "九阳神功", 40, 1500, 500, 80, -1, 5000, false);
-        YaoShouArr[62].rewardList.Add(new ItemInfo(cI.CaiLiaoList[3], 2));
-        YaoShouArr[62].rewardList.Add(new ItemInfo(cI.DanYaoList[5], 1));
+        YaoShouArr[62].rewardList.Add(new ItemInfo(world.CaiLiaoList[3], 2));
+        YaoShouArr[62].rewardList.Add(new ItemInfo(world.DanYaoList[5], 1));
         YaoShouArr[80] = new Enemy(null, "三瞳魔猿", 560000, 220000, 2000, "降龙十八掌", "九阳神功", 40, 120000, 350, 80, -1, 150000, false);
-        YaoShouArr[80].rewardList.Add(new ItemInfo(cI.CaiLiaoList[4], 2));
+        YaoShouArr[80].rewardList.Add(new ItemInfo(world.CaiLiaoList[4], 2));
         YaoShouArr[81] = new Enemy(null, "铁翼亚龙", 1180000, 350000, 2000, "降龙十八掌", "九阳神功", 40, 227000, 350, 80, -1, 195000, false);
-        YaoShouArr[81].rewardList.Add(new ItemInfo(cI.CaiLiaoList[4], 2));
+        YaoShouArr[81].rewardList.Add(new ItemInfo(world.CaiLiaoList[4], 2));
 
-        WaiMenDiZiArr[0] = new Enemy(bChNM03_2, "萧焱", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[1] = new Enemy(bChNM03_2, "林栋", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
-        WaiMenDiZiArr[2] = new Enemy(dChWBTK01_4, "韩栗", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
-        WaiMenDiZiArr[3] = new Enemy(eChLHND01_4, "龙敖添", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
-        WaiMenDiZiArr[4] = new Enemy(gChHJB01_4, "李羌", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
-        WaiMenDiZiArr[5] = new Enemy(hChNM06_3, "左墨", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
-        WaiMenDiZiArr[6] = new Enemy(lChJSX01_7, "李瑛琼", 300, 20, 300, "降龙十八掌", "九阳神功", 25, 25, 350, 80, -1,1, true);
-        WaiMenDiZiArr[7] = new Enemy(jChNM04_3, "韩栢", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
-        WaiMenDiZiArr[8] = new Enemy(kChChBJ01_4, "叶琛", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1,1, true);
+        WaiMenDiZiArr[0] = new Enemy(nanXiu01, "萧焱", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[1] = new Enemy(nanXiu01, "林栋", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
+        WaiMenDiZiArr[2] = new Enemy(nanXiu03, "韩栗", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
+        WaiMenDiZiArr[3] = new Enemy(nanXiu04, "龙敖添", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
+        WaiMenDiZiArr[4] = new Enemy(nanXiu06, "李羌", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
+        WaiMenDiZiArr[5] = new Enemy(nanXiu07, "左墨", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
+        WaiMenDiZiArr[6] = new Enemy(nvXiu01, "李瑛琼", 300, 20, 300, "降龙十八掌", "九阳神功", 25, 25, 350, 80, -1,1, true);
+        WaiMenDiZiArr[7] = new Enemy(nanXiu09, "韩栢", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 25, 350, 80, -1,1, true);
+        WaiMenDiZiArr[8] = new Enemy(nanXiu10, "叶琛", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1,1, true);
 
-        WaiMenDiZiArr[9] = new Enemy(bChNM03_2, "林鸣", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[10] = new Enemy(dChWBTK01_4, "顾沈维", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[11] = new Enemy(fChJiQ01_4, "雷湘", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[12] = new Enemy(gChHJB01_4, "林萬嵘", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[13] = new Enemy(hChNM06_3, "林仲渊", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[14] = new Enemy(iChNM01_3, "方仰岳", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 80, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[15] = new Enemy(jChNM04_3, "古弘新", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 80, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[16] = new Enemy(kChChBJ01_4, "陈文斌", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 80, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[9] = new Enemy(nanXiu01, "林鸣", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[10] = new Enemy(nanXiu03, "顾沈维", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[11] = new Enemy(nanXiu05, "雷湘", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[12] = new Enemy(nanXiu06, "林萬嵘", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[13] = new Enemy(nanXiu07, "林仲渊", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 32, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[14] = new Enemy(nanXiu08, "方仰岳", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 80, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[15] = new Enemy(nanXiu09, "古弘新", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 80, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[16] = new Enemy(nanXiu10, "陈文斌", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 80, 350, 80, -1, 1, true);
 
-        WaiMenDiZiArr[17] = new Enemy(cChNM03_2, "赵和安", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 80, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[18] = new Enemy(lChJSX01_7, "张祺然", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 80, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[17] = new Enemy(nanXiu02, "赵和安", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 80, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[18] = new Enemy(nvXiu01, "张祺然", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 80, 350, 80, -1, 1, true);
 
-        WaiMenDiZiArr[18] = new Enemy(bChNM03_2, "孙泰宁", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 140, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[19] = new Enemy(cChNM03_2, "柳涵煦", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 140, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[20] = new Enemy(dChWBTK01_4, "姜智瀚", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 140, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[21] = new Enemy(fChJiQ01_4, "宋姜", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 140, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[22] = new Enemy(gChHJB01_4, "孙苟", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 140, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[23] = new Enemy(hChNM06_3, "李赣", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 120, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[24] = new Enemy(iChNM01_3, "张顺飞", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 120, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[25] = new Enemy(jChNM04_3, "阿布多", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 120, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[26] = new Enemy(kChChBJ01_4, "于超", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 120, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[27] = new Enemy(eChLHND01_4, "周君植", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 220, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[28] = new Enemy(bChNM03_2, "杨彭泽", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 120, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[29] = new Enemy(cChNM03_2, "朱景铄", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 96, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[30] = new Enemy(dChWBTK01_4, "许伯陵", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 96, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[31] = new Enemy(eChLHND01_4, "刘辰宇", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 96, 350, 80, -1, 1, true);
-        WaiMenDiZiArr[32] = new Enemy(fChJiQ01_4, "曹茂彦", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 96, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[18] = new Enemy(nanXiu01, "孙泰宁", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 140, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[19] = new Enemy(nanXiu02, "柳涵煦", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 140, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[20] = new Enemy(nanXiu03, "姜智瀚", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 140, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[21] = new Enemy(nanXiu05, "宋姜", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 140, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[22] = new Enemy(nanXiu06, "孙苟", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 140, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[23] = new Enemy(nanXiu07, "李赣", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 120, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[24] = new Enemy(nanXiu08, "张顺飞", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 120, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[25] = new Enemy(nanXiu09, "阿布多", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 120, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[26] = new Enemy(nanXiu10, "于超", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 120, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[27] = new Enemy(nanXiu04, "周君植", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 220, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[28] = new Enemy(nanXiu01, "杨彭泽", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 120, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[29] = new Enemy(nanXiu02, "朱景铄", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 96, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[30] = new Enemy(nanXiu03, "许伯陵", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 96, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[31] = new Enemy(nanXiu04, "刘辰宇", 300, 20, 300, "降龙十八掌", "九阳神功", 40, 96, 350, 80, -1, 1, true);
+        WaiMenDiZiArr[32] = new Enemy(nanXiu05, "曹茂彦", 120, 20, 300, "降龙十八掌", "九阳神功", 40, 96, 350, 80, -1, 1, true);
 		for(int i = 0; i < WaiMenDiZiJingYingArr.Length; i++)
 		{
 			if(i < 20)
 			{
-				WaiMenDiZiJingYingArr[i] = new Enemy(maleName[i%10], CreateRandomName(), Random.Range(500,601), Random.Range(100,121), Random.Range(100,121), "", "", Random.Range(100,121), Random.Range(140,181), Random.Range(600,900),Random.Range(200,260), -1, 1, true);
+				WaiMenDiZiJingYingArr[i] = new Enemy(diZiSprites[i%10], CreateRandomName(), Random.Range(500,601), Random.Range(100,121), Random.Range(100,121), "", "", Random.Range(100,121), Random.Range(140,181), Random.Range(600,900),Random.Range(200,260), -1, 1, true);
 			}
 			else if(i < 40)
 			{
-				WaiMenDiZiJingYingArr[i] = new Enemy(maleName[i%10], CreateRandomName(), Random.Range(1000,1600), Random.Range(150,170), Random.Range(100,121), "", "", Random.Range(100,121), Random.Range(180,260), Random.Range(600,900),Random.Range(200,260), -1, 1, true);
+				WaiMenDiZiJingYingArr[i] = new Enemy(diZiSprites[i%10], CreateRandomName(), Random.Range(1000,1600), Random.Range(150,170), Random.Range(100,121), "", "", Random.Range(100,121), Random.Range(180,260), Random.Range(600,900),Random.Range(200,260), -1, 1, true);
 			}
 		}
 		for(int i = 0; i < NeiMenDiZiArr.Length; i++)
 		{
 			if(i < 50)
 			{
-				NeiMenDiZiArr[i] = new Enemy(maleName[i%10], CreateRandomName(), Random.Range(3000,6000), Random.Range(2000,2100), Random.Range(140,205), "", "", Random.Range(100,121), Random.Range(300,600), Random.Range(600,900),Random.Range(200,260), -1, 6, true);
+				NeiMenDiZiArr[i] = new Enemy(diZiSprites[i%10], CreateRandomName(), Random.Range(3000,6000), Random.Range(2000,2100), Random.Range(140,205), "", "", Random.Range(100,121), Random.Range(300,600), Random.Range(600,900),Random.Range(200,260), -1, 6, true);
 			}
 			else if(i < 100)
 			{
-				NeiMenDiZiArr[i] = new Enemy(maleName[i%10], CreateRandomName(), Random.Range(6000,9500), Random.Range(2100,2200), Random.Range(160,210), "", "", Random.Range(100,121),Random.Range(500,1000), Random.Range(600,900),Random.Range(200,260), -1, 7, true);
+				NeiMenDiZiArr[i] = new Enemy(diZiSprites[i%10], CreateRandomName(), Random.Range(6000,9500), Random.Range(2100,2200), Random.Range(160,210), "", "", Random.Range(100,121),Random.Range(500,1000), Random.Range(600,900),Random.Range(200,260), -1, 7, true);
 			}
 		}
 		for(int i = 0; i < NeiMenDiZiJingYingArr.Length; i++)
 		{
 			if(i < 20)
 			{
-				NeiMenDiZiJingYingArr[i] = new Enemy(maleName[i%10], CreateRandomName(), Random.Range(8000,12000), Random.Range(2000,2400), Random.Range(200,240), "", "", Random.Range(100,121), Random.Range(800,1200), Random.Range(600,900),Random.Range(200,260), -1, 8, true);
+				NeiMenDiZiJingYingArr[i] = new Enemy(diZiSprites[i%10], CreateRandomName(), Random.Range(8000,12000), Random.Range(2000,2400), Random.Range(200,240), "", "", Random.Range(100,121), Random.Range(800,1200), Random.Range(600,900),Random.Range(200,260), -1, 8, true);
 			}
 			else if(i < 40)
 			{
-				NeiMenDiZiJingYingArr[i] = new Enemy(maleName[i%10], CreateRandomName(), Random.Range(12000,16000), Random.Range(2300,2600), Random.Range(200,280), "", "", Random.Range(100,121), Random.Range(1200,1700), Random.Range(600,900),Random.Range(200,260), -1, 8, true);
+				NeiMenDiZiJingYingArr[i] = new Enemy(diZiSprites[i%10], CreateRandomName(), Random.Range(12000,16000), Random.Range(2300,2600), Random.Range(200,280), "", "", Random.Range(100,121), Random.Range(1200,1700), Random.Range(600,900),Random.Range(200,260), -1, 8, true);
 			}
 		}
 	}
@@ -199,13 +199,13 @@ public class EnemyData
 
 	public static string CreateRandomName()
 	{
-		string tempStr = "";
-		tempStr += XS[Random.Range(0,300)];
-		tempStr += QZW[Random.Range(0,1000)];
+		string randomName = "";
+		randomName += XS[Random.Range(0,300)];
+		randomName += QZW[Random.Range(0,QZW.Length)];
 		if(Random.Range(1,101) <= 20)
 		{
-			tempStr += QZW[Random.Range(0,1000)];
+			randomName += QZW[Random.Range(0,QZW.Length)];
 		}
-		return tempStr;
+		return randomName;
 	}
 }

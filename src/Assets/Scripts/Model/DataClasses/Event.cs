@@ -33,10 +33,9 @@ public class Event  {
 		return this;
 	}
 
-	public Event AddPreReason(int i, int j)//设置前置条件
+	public Event AddPreReason(int eventIndex, int resultIndex)//设置前置条件
 	{
-		int[] tempInt = new int[2]{i,j};
-		preResonList.Add(tempInt);
+		preResonList.Add(new int[2]{eventIndex,resultIndex});
 		return this;
 	}
 
@@ -65,41 +64,41 @@ public class Event  {
 	public void SetAsDone(int j)
 	{
 		hasDone = true;
-		MemoryData temp = MemoryData.GetInstance();
+		MemoryData memory = MemoryData.GetInstance();
 		switch(j)
 		{
 			case 0:
-				temp.LianQiEventBool[0] = true;
+				memory.LianQiEventBool[0] = true;
 				break;
 			case 1:
-				temp.LianQiEventBool[1] = true;
+				memory.LianQiEventBool[1] = true;
 				break;
 			case 2:
-				temp.LianQiEventBool[2] = true;
+				memory.LianQiEventBool[2] = true;
 				break;
 			case 3:
-				temp.LianQiEventBool[3] = true;
+				memory.LianQiEventBool[3] = true;
 				break;
 			case 6:
-				temp.LianQiEventBool[6] = true;
+				memory.LianQiEventBool[6] = true;
 				break;
 			case 7:
-				temp.LianQiEventBool[7] = true;
+				memory.LianQiEventBool[7] = true;
 				break;
 			case 8:
-				temp.ZhuJiEventBool[0] = true;
+				memory.ZhuJiEventBool[0] = true;
 				break;
             case 9:
-                temp.YuanYingEventBool[0] = true;
+                memory.YuanYingEventBool[0] = true;
                 break;
             case 10:
-                temp.JieDanEventBool[0] = true;
+                memory.JieDanEventBool[0] = true;
                 break;
             case 11:
-                temp.JieDanEventBool[1] = true;
+                memory.JieDanEventBool[1] = true;
                 break;
             case 12:
-                temp.YuanYingEventBool[1] = true;
+                memory.YuanYingEventBool[1] = true;
                 break;
 		}
 	}

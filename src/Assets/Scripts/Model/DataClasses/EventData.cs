@@ -30,7 +30,7 @@ public class EventData
 
 	private EventData(bool b)
 	{
-		WorldController cI = WorldController.instance;
+		WorldController world = WorldController.instance;
 
 		//事件（名字，次数 0代表不限制，概率，地点，最小境界，最大境界）
 		//0 宗门事件，结果2为初生牛犊，其余为缘若初见
@@ -98,27 +98,27 @@ public class EventData
 		eventList.Add(new Event("进入上古遗府探秘", 0, 100, null, 12, 19));
 
 		//对话奖励，下标0-14为同号事件结束时的奖励，15为事件中途的奖励
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.DanYaoList[0], 3) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.DanYaoList[1], 2), new ItemInfo(cI.CaiLiaoList[0], 3) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.DanYaoList[0], 2), new ItemInfo(cI.WuJiList[0], 1) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.DanYaoList[2], 3) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.DanYaoList[1], 3) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.CaiLiaoList[0], 5), new ItemInfo(cI.DanYaoList[0], 3) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.CaiLiaoList[1], 2) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.WuQiList[0], 1) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.GongFaList[0], 1) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.DanYaoList[5], 2) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.CaiLiaoList[2], 3) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.CaiLiaoList[3], 2), new ItemInfo(cI.DanYaoList[4], 2) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.CaiLiaoList[4], 2), new ItemInfo(cI.DanYaoList[5], 1) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.DanYaoList[2], 2), new ItemInfo(cI.CaiLiaoList[1], 3) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.DanYaoList[4], 2), new ItemInfo(cI.CaiLiaoList[3], 2) });
-		conRewardList.Add(new List<ItemInfo> { new ItemInfo(cI.QiTaList[0], 1) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.DanYaoList[0], 3) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.DanYaoList[1], 2), new ItemInfo(world.CaiLiaoList[0], 3) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.DanYaoList[0], 2), new ItemInfo(world.WuJiList[0], 1) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.DanYaoList[2], 3) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.DanYaoList[1], 3) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.CaiLiaoList[0], 5), new ItemInfo(world.DanYaoList[0], 3) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.CaiLiaoList[1], 2) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.WuQiList[0], 1) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.GongFaList[0], 1) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.DanYaoList[5], 2) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.CaiLiaoList[2], 3) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.CaiLiaoList[3], 2), new ItemInfo(world.DanYaoList[4], 2) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.CaiLiaoList[4], 2), new ItemInfo(world.DanYaoList[5], 1) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.DanYaoList[2], 2), new ItemInfo(world.CaiLiaoList[1], 3) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.DanYaoList[4], 2), new ItemInfo(world.CaiLiaoList[3], 2) });
+		conRewardList.Add(new List<ItemInfo> { new ItemInfo(world.QiTaList[0], 1) });
 
 		//晋阶奖励 0:筑基 1:结丹 2:元婴
-		LevelUpRewards.Add(new List<ItemInfo> { new ItemInfo(cI.DanYaoList[1], 5), new ItemInfo(cI.CaiLiaoList[1], 3) });
-		LevelUpRewards.Add(new List<ItemInfo> { new ItemInfo(cI.DanYaoList[3], 5), new ItemInfo(cI.CaiLiaoList[2], 3) });
-		LevelUpRewards.Add(new List<ItemInfo> { new ItemInfo(cI.DanYaoList[5], 3), new ItemInfo(cI.CaiLiaoList[3], 3) });
+		LevelUpRewards.Add(new List<ItemInfo> { new ItemInfo(world.DanYaoList[1], 5), new ItemInfo(world.CaiLiaoList[1], 3) });
+		LevelUpRewards.Add(new List<ItemInfo> { new ItemInfo(world.DanYaoList[3], 5), new ItemInfo(world.CaiLiaoList[2], 3) });
+		LevelUpRewards.Add(new List<ItemInfo> { new ItemInfo(world.DanYaoList[5], 3), new ItemInfo(world.CaiLiaoList[3], 3) });
 
 		//天机阁消息（标题，内容，价格，灵石种类 2:中品 3:下品）
 		BuyMessageList.Add(new Message("定安城来了个落魄少年", "自称是某位玄天宗弟子的远房表弟，正在定安城四处打听亲人的下落。", 30, 3));
