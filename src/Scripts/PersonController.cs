@@ -74,7 +74,7 @@ public class PersonController : MonoBehaviour
     public Text PrepareTime;//所需准备时间
     public Button LevelUpButton;
     public Text LevelUpNeedTime;//升级所需的时间天数
-    private WuJiInfo info_var;
+    private WuJiInfo shownWuJiInfo;
 
     //武技设置为起手控件
     public GameObject ConfirmSetToFightDialog;    
@@ -137,28 +137,26 @@ public class PersonController : MonoBehaviour
         Toggle[] toggle_arr = ConfirmSetToFightDialog.GetComponentsInChildren<Toggle>();
         for (int i = 0; i < toggle_arr.Length; i++)
         {
-            int temp = i + 1;
+            int rank = i + 1;
             toggle_arr[i].onValueChanged.AddListener(delegate
             {
-                WhichRankSelected(temp);
+                WhichRankSelected(rank);
             });
         }
     }
 
     private void Start()
     {
-        EnemyData data = EnemyData.GetInstance();
-
         //按钮事件绑定功能应该放在start而不是awake
         //初始化绑定tog事件
         //初始化武技类型
         wujiKindArr = transform.Find("WuJi/ChooseVariety").GetComponentsInChildren<Toggle>();
         for (int i = 0; i < wujiKindArr.Length; i++)
         {
-            int temp = i - 1;
+            int kind = i - 1;
             wujiKindArr[i].onValueChanged.AddListener(delegate
             {
-                ChooseWuJiVarietyToggle(temp);
+                ChooseWuJiVarietyToggle(kind);
             });
         }
 
@@ -166,10 +164,10 @@ public class PersonController : MonoBehaviour
         wujiLevelArr = transform.Find("WuJi/ChooseRareLevel").GetComponentsInChildren<Toggle>();
         for (int i = 0; i < wujiLevelArr.Length; i++)
         {
-            int temp = i - 1;
+            int level = i - 1;
             wujiLevelArr[i].onValueChanged.AddListener(delegate
             {
-                ChooseWuJiRareLevelToggle(temp);
+                ChooseWuJiRareLevelToggle(level);
             });
         }
     }
@@ -351,7 +349,7 @@ public class PersonController : MonoBehaviour
 
         //神识的各部分属性
         ShenShiTotal.text = person.shenshi.ToString();
-        ShenShiTotalPercent.text = ((float)(person.shenhunPercent * 100)).ToString() + "%";
+        ShenShiTotalPercent.text = (person.shenhunPercent * 100).ToString() + "%";
     }
 
     public void ChooseWuJiVarietyToggle(int k)
@@ -450,14 +448,14 @@ public class PersonController : MonoBehaviour
     //传入一个wujiInfo信息
     public void ShowWuJiDetailPanel(WuJiInfo info)
     {
-        info_var = info;
+        shownWuJiInfo = info;
         DetailPanel.SetActive(true);
         WuJiImage.sprite = Resources.Load<Sprite>(info.wuji.wujiImage);
         WuJiName.text = info.wuji.wujiName;
         Desc.text = info.wuji.itemDesc;
         WuQiVariety.text = ItemController.WuQiVariety[(int)info.wuji.wuQivariety];
         
-        RareLevel.text = ItemController.rareArr[2][(int)info.wuji.rareLevel];
+        RareLevel.text = ItemController.rareArr[(int)Variety.WuJi][(int)info.wuji.rareLevel];
         //判断是否是起手武技
         if (info.isToFight == true)
         {
@@ -526,7 +524,7 @@ public class PersonController : MonoBehaviour
         GongFaImage.sprite = Resources.Load<Sprite>(info.wuji.wujiImage);
         GongFaName.text = info.wuji.wujiName;
         GongFaDesc.text = info.wuji.itemDesc;
-        GongFaRareLevel.text = ItemController.rareArr[1][(int)info.wuji.rareLevel];
+        GongFaRareLevel.text = ItemController.rareArr[(int)Variety.GongFa][(int)info.wuji.rareLevel];
 
         //升级部分
         GongFaCurrentLevel.text = instance.TurnNumToCN(info.currentLevel + 1);
@@ -561,12 +559,12 @@ public class PersonController : MonoBehaviour
     public void WuJiLevelUpAndRefreshPanel()
     {
         Person person = Person.GetInstance();
-        info_var.currentLevel++;
-        person.wuxueGanWu = person.wuxueGanWu - info_var.wuji.needGanWuArr[info_var.currentLevel];
+        shownWuJiInfo.currentLevel++;
+        person.wuxueGanWu = person.wuxueGanWu - shownWuJiInfo.wuji.needGanWuArr[shownWuJiInfo.currentLevel];
         WuXueGanWu.text = person.wuxueGanWu.ToString();
         string needTime = LevelUpNeedTime.text;
         TimeController.instance.UpdateTopTime(System.Convert.ToInt64(needTime.Replace("天","")) * 96);
-        ShowWuJiDetailPanel(info_var);
+        ShowWuJiDetailPanel(shownWuJiInfo);
         RefreshAllWuJiSlots(wujiGrid, wujiKind, wujiLevel);
     }
 
@@ -601,7 +599,7 @@ public class PersonController : MonoBehaviour
         //现在的这种情况如果一个起手武技和下面的都是同一个武技,则不必解决
         for (int k = 0; k < person.wujiInfoList.Count; k++)
         {
-            if (person.wujiInfoList[k].wuji.wujiName.Equals(info_var.wuji.wujiName))
+            if (person.wujiInfoList[k].wuji.wujiName.Equals(shownWuJiInfo.wuji.wujiName))
             {
                 index = k;
                 break;
@@ -613,9 +611,9 @@ public class PersonController : MonoBehaviour
         }
 
         //设置武技info的相关变量
-        info_var.isToFight = true;
+        shownWuJiInfo.isToFight = true;
         WuJiInfo temp = person.wujiInfoList[RankSelected - 1];
-        person.wujiInfoList[RankSelected - 1] = info_var;
+        person.wujiInfoList[RankSelected - 1] = shownWuJiInfo;
         person.wujiInfoList[index] = temp;
         
         //刷新武技格子
@@ -639,25 +637,25 @@ public class PersonController : MonoBehaviour
     {
         Person person = Person.GetInstance();
 
-        if (info_var.isFirst == true)
+        if (shownWuJiInfo.isFirst == true)
         {
-            info_var.isFirst = false;
-            person.shenshiLeft = person.shenshiLeft + info_var.wuji.needSpirit;
+            shownWuJiInfo.isFirst = false;
+            person.shenshiLeft = person.shenshiLeft + shownWuJiInfo.wuji.needSpirit;
             isFirstButton.GetComponentInChildren<Text>().text = "设为起手武技";
             Color c = new Color((float)0xcc / 255, (float)0xcc / 255, (float)0x4b / 255);
             isFirstButton.GetComponent<Image>().color = c;
         }
         else
         {
-            if (person.shenshiLeft < info_var.wuji.needSpirit)
+            if (person.shenshiLeft < shownWuJiInfo.wuji.needSpirit)
             {
                 //此处启动一个遮蔽界面的提示框
                 AlertDialog.SetActive(true);
                 AlertDialog.GetComponentInChildren<Text>().text = "剩余可用神识不足以起手此武技, \n您可以减少其他武技或装备的神识占用,\n然后再来把此武技设为起手武技";
                 return;
             }
-            info_var.isFirst = true;
-            person.shenshiLeft = person.shenshiLeft - info_var.wuji.needSpirit;
+            shownWuJiInfo.isFirst = true;
+            person.shenshiLeft = person.shenshiLeft - shownWuJiInfo.wuji.needSpirit;
             isFirstButton.GetComponentInChildren<Text>().text = "取消起手武技";
             Color c = new Color((float)0xdc / 255, (float)0x64 / 255, (float)0x46 / 255);
             isFirstButton.GetComponent<Image>().color = c;

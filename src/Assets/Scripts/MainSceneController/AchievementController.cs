@@ -19,7 +19,7 @@ public class AchievementController : MonoBehaviour
     {
         MemoryData md = MemoryData.GetInstance();
 
-        GameObject gameObject = AchiArr[0].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        GameObject notPanel = AchiArr[0].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         int AchievementNum = 0;
         foreach (bool b in md.LianQiEventBool)
         {
@@ -31,14 +31,14 @@ public class AchievementController : MonoBehaviour
         AchiArr[0].transform.Find("Schedule").GetComponent<Text>().text = "进度    " + AchievementNum + "/6";
         if (AchievementNum >= 6)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[1].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[1].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         AchievementNum = 0;
         foreach (bool b in md.ZhuJiEventBool)
         {
@@ -50,14 +50,14 @@ public class AchievementController : MonoBehaviour
         AchiArr[1].transform.Find("Schedule").GetComponent<Text>().text = "进度    " + AchievementNum + "/4";
         if (AchievementNum >= 4)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[2].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[2].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         AchievementNum = 0;
         foreach (bool b in md.JieDanEventBool)
         {
@@ -69,24 +69,24 @@ public class AchievementController : MonoBehaviour
         AchiArr[2].transform.Find("Schedule").GetComponent<Text>().text = "进度    " + AchievementNum + "/5";
         if (AchievementNum >= 5)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[3].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[3].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         if (md.highestField >= 16)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[4].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[4].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         AchievementNum = 0;
         foreach (bool b in md.YuanYingEventBool)
         {
@@ -98,24 +98,24 @@ public class AchievementController : MonoBehaviour
         AchiArr[4].transform.Find("Schedule").GetComponent<Text>().text = "进度    " + AchievementNum + "/3";
         if (AchievementNum >= 3)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[5].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[5].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         if (md.highestField >= 20)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[6].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[6].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         AchievementNum = 0;
         foreach (bool b in md.HuaShenEventBool)
         {
@@ -127,91 +127,91 @@ public class AchievementController : MonoBehaviour
         AchiArr[6].transform.Find("Schedule").GetComponent<Text>().text = "进度    " + AchievementNum + "/4";
         if (AchievementNum >= 4)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[7].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[7].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         if (md.highestField >= 24)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[8].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[8].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         if (md.ifYuanRuoChuJian)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[9].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[9].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         if (md.ifChuShengNiuDu)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[10].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[10].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         if (md.haveBeenWaiMenNo1)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[11].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[11].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         if (md.haveBeenNeiMenNo1)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[12].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[12].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         if (md.ifTianXuanZhiRen)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[13].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[13].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         if (md.ifBuBuWeiYing)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
 
-        gameObject = AchiArr[14].transform.Find("NotPanel").GetComponent<Image>().gameObject;
+        notPanel = AchiArr[14].transform.Find("NotPanel").GetComponent<Image>().gameObject;
         if (md.maxContinueTuPoFailTimes >= 10)
         {
-            gameObject.SetActive(false);
+            notPanel.SetActive(false);
         }
         else
         {
-            gameObject.SetActive(true);
+            notPanel.SetActive(true);
         }
     }
 }

@@ -20,13 +20,13 @@ public class MemoryController : MonoBehaviour
 
     void OnEnable()
     {
-        int j = 0;
+        int lastLife = 0;
         for (int i = 0; i < LifeToggles.Length; i++)
         {
             if (MemoryData.GetInstance().memoryList.Count > i)
             {
                 LifeToggles[i].gameObject.SetActive(true);
-                j = i;
+                lastLife = i;
                 int temp = i;
                 LifeToggles[i].onValueChanged.RemoveAllListeners();
                 LifeToggles[i].onValueChanged.AddListener((bool b) => ChooseMemoryText(temp));
@@ -36,8 +36,8 @@ public class MemoryController : MonoBehaviour
                 LifeToggles[i].gameObject.SetActive(false);
             }
         }
-        LifeToggles[j].isOn = true;
-        ChooseMemoryText(j);
+        LifeToggles[lastLife].isOn = true;
+        ChooseMemoryText(lastLife);
     }
 
     void ChooseMemoryText(int i)

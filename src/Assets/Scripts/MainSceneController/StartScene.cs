@@ -195,8 +195,8 @@ public class StartScene : MonoBehaviour
             PersonController.instance.ShowFieldsOnLoad();
             storyPanel.SetActive(false);
             EnemyData.GetInstance().gameOver = false;
-            int i = MemoryData.GetInstance().rank;
-            MemoryData.GetInstance().memoryList[i] += DateTime.Now.AddHours(8) + "\n" + inputName.text + "穿越至真灵世界，与此世界同名炼气期修士神魂融合，并占据灵魂主导地位，骨龄14岁，开启了专属于其的一段修仙故事。\n";
+            int rank = MemoryData.GetInstance().rank;
+            MemoryData.GetInstance().memoryList[rank] += DateTime.Now.AddHours(8) + "\n" + inputName.text + "穿越至真灵世界，与此世界同名炼气期修士神魂融合，并占据灵魂主导地位，骨龄14岁，开启了专属于其的一段修仙故事。\n";
             GameSaveManager.instance.SaveGame();
         }
     }

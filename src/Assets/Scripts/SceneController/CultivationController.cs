@@ -33,10 +33,10 @@ public class CultivationController : MonoBehaviour {
 
     //修炼界面打开时，显示根骨数值和升级概率
     public void ShowGenJiAndLevelUpProbability () {
-        Person person1 = Person.GetInstance();
-        LevelUpProbability.text = person1.probabilityArr[person1.fieldIndex + 1]+"%";
+        Person person = Person.GetInstance();
+        LevelUpProbability.text = person.probabilityArr[person.fieldIndex + 1]+"%";
 
-        GenJiBar.value = person1.genJi > 40 ? person1.genJi : 40;
+        GenJiBar.value = person.genJi > 40 ? person.genJi : 40;
     }
 	
     //显示灵气修炼面板
@@ -46,11 +46,11 @@ public class CultivationController : MonoBehaviour {
 
     //计算此次修炼大概到达突破状态需要的时间
     public void CalculateTimeToFullField() {
-        int fieldLeft = (int)((Person.GetInstance().fieldMax - Person.GetInstance().fieldCurrent) / Person.GetInstance().cultivationSpeed * 8);
-        int displayYear = fieldLeft / 34560;  //34560个8秒循环 为一年
-        int displayMonth = (fieldLeft - displayYear * 34560) / 2880;
-        int displayDay = (fieldLeft - displayYear * 34560 - displayMonth * 2880) / 96;
-        int displaySHICHEN = (fieldLeft - displayYear * 34560 - displayMonth * 2880 - displayDay * 96) / 8;
+        int timeLeft = (int)((Person.GetInstance().fieldMax - Person.GetInstance().fieldCurrent) / Person.GetInstance().cultivationSpeed * 8);
+        int displayYear = timeLeft / 34560;  //34560个8秒循环 为一年
+        int displayMonth = (timeLeft - displayYear * 34560) / 2880;
+        int displayDay = (timeLeft - displayYear * 34560 - displayMonth * 2880) / 96;
+        int displaySHICHEN = (timeLeft - displayYear * 34560 - displayMonth * 2880 - displayDay * 96) / 8;
 
         string timeString = displayYear + "年" + displayMonth + "月" + displayDay + "日" + displaySHICHEN + "时辰";
         EstimateTimeText.text = "以当前修炼速度，预计还需\n" + timeString + "\n到达待突破状态";
@@ -59,10 +59,10 @@ public class CultivationController : MonoBehaviour {
 
     // 升级按钮可交互
     public void EnabledLevelUpButton() {
-        Person person1 = Person.GetInstance();
-        LevelUpProbability.text = person1.probabilityArr[person1.fieldIndex + 1] + "%";
+        Person person = Person.GetInstance();
+        LevelUpProbability.text = person.probabilityArr[person.fieldIndex + 1] + "%";
 
-        switch(person1.fieldIndex) {
+        switch(person.fieldIndex) {
             case 11:
             case 15:
             case 19:
@@ -71,7 +71,7 @@ public class CultivationController : MonoBehaviour {
             case 31:
             case 35:
                 WaysToAddProbability.gameObject.SetActive(true);
-                WaysToAddProbability.transform.Find("CaiLiaoStr").GetComponent<Text>().text = person1.tupoNeedCaiLiaoArr[person1.fieldIndex + 1 ];
+                WaysToAddProbability.transform.Find("CaiLiaoStr").GetComponent<Text>().text = person.tupoNeedCaiLiaoArr[person.fieldIndex + 1 ];
 
                 break;
         }
