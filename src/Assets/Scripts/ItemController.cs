@@ -27,7 +27,7 @@ public class ItemController : MonoBehaviour
     public GameObject SetFirstButton;
     public GameObject CancelFirstButton;
 
-    public static int ChoosedVariety = -1;
+    public static int ChoosedVariety = (int)Variety.Total;
 
     public GameObject AttributesWuJi;
     public GameObject AttributesGongFa;
@@ -110,71 +110,71 @@ public class ItemController : MonoBehaviour
         rareArr[9] = rare_10;
         rareArr[10] = rare_11;
 
-        Toggle[] tempList = GetComponentsInChildren<Toggle>();
+        Toggle[] varietyToggles = GetComponentsInChildren<Toggle>();
         for (int i = 0; i < 12; i++)
         {
-            int temp;
-            switch (tempList[i].gameObject.name)
+            int variety;
+            switch (varietyToggles[i].gameObject.name)
             {
                 case "Total":
-                    temp = -1;
+                    variety = (int)Variety.Total;
                     break;
                 case "WuQi":
-                    temp = 0;
+                    variety = (int)Variety.WuQi;
                     break;
                 case "GongFa":
-                    temp = 1;
+                    variety = (int)Variety.GongFa;
                     break;
                 case "WuJi":
-                    temp = 2;
+                    variety = (int)Variety.WuJi;
                     break;
                 case "DanYao":
-                    temp = 3;
+                    variety = (int)Variety.DanYao;
                     break;
                 case "HuoBi":
-                    temp = 4;
+                    variety = (int)Variety.HuoBi;
                     break;
                 case "CaiLiao":
-                    temp = 5;
+                    variety = (int)Variety.CaiLiao;
                     break;
                 case "ZhenFaFuLu":
-                    temp = 6;
+                    variety = (int)Variety.ZhenFaFuLu;
                     break;
                 case "LingChong":
-                    temp = 7;
+                    variety = (int)Variety.LingChong;
                     break;
                 case "KuiLei":
-                    temp = 8;
+                    variety = (int)Variety.KuiLei;
                     break;
                 case "XinWu":
-                    temp = 9;
+                    variety = (int)Variety.XinWu;
                     break;
                 case "QiTa":
-                    temp = 10;
+                    variety = (int)Variety.QiTa;
                     break;
                 default:
-                    temp = 0;
+                    variety = 0;
                     break;
             }
 
-            tempList[i].onValueChanged.AddListener(b =>
+            varietyToggles[i].onValueChanged.AddListener(b =>
             {
-                ChooseVariety(temp);
+                ChooseVariety(variety);
             });
 
         }
-        RefreshNewItem(-1);
+        RefreshNewItem((int)Variety.Total);
     }
 
-    void ChooseVariety(int t)
+    void ChooseVariety(int variety)
     {
-        ChoosedVariety = t;
+        ChoosedVariety = variety;
         RefreshNewItem(ChoosedVariety);
     }
 
     public static void AddItemToStorage(Item item, int nums, List<ItemInfo> infoList)
     {
-        bool flag = false;
+        bool found = false;
         if (infoList != null)
         {
             for (int i = 0; i < infoList.Count; i++)
@@ -182,14 +182,13 @@ public class ItemController : MonoBehaviour
                 if (item.name.Equals(infoList[i].item.name))
                 {
                     infoList[i].num += nums;
-                    flag = true;
+                    found = true;
                 }
             }
         }
-        if (flag == false && infoList != null)
+        if (found == false && infoList != null)
         {
-            ItemInfo tempInfo = new ItemInfo(item, nums);
-            infoList.Add(tempInfo);
+            infoList.Add(new ItemInfo(item, nums));
         }
         GameSaveManager.instance.SaveGame();
     }
@@ -246,8 +245,8 @@ public class ItemController : MonoBehaviour
     /// <summary>
     /// 刷新
     /// </summary>
-    /// <param name="rank">要显示的物品种类，-1 表示全部</param>
-    public void RefreshNewItem(int rank)
+    /// <param name="variety">要显示的物品种类，-1 表示全部</param>
+    public void RefreshNewItem(int variety)
     {
         Person person = Person.GetInstance();
         //destroy old images
@@ -268,7 +267,7 @@ public class ItemController : MonoBehaviour
         {
             if (person.storageList[i] != null)
             {
-                if (person.storageList[i].item.variety == (Variety)rank || rank == -1)
+                if (person.storageList[i].item.variety == (Variety)variety || variety == (int)Variety.Total)
                 {
                     AddNewItem(person.storageList[i].item, person.storageList[i].num);
                 }
@@ -441,7 +440,7 @@ public class ItemController : MonoBehaviour
                 person.gongfaUsing.wuji = ChoosedItem.itsWuJi;
                 UseButton.interactable = false;
                 UseButton.GetComponentInChildren<Text>().text = "已修";
-                Person.GetInstance().cultivationSpeed += (int)ChoosedItem.itsWuJi.powerArr[0];
+                Person.GetInstance().cultivationSpeed += ChoosedItem.itsWuJi.powerArr[0];
             }
             else
             {
@@ -464,16 +463,14 @@ public class ItemController : MonoBehaviour
             if ((int)ChoosedItem.secondVariety == 0)
             {
                 //晋阶丹
-                int[] arr = person.probabilityEatenTimesArr;
-                int k = ChoosedItem.addProbaLevel;
-                int temp = arr[k]++;
+                int eatenTimes = person.probabilityEatenTimesArr[ChoosedItem.addProbaLevel]++;
 
-                int ret = (int)(person.probabilityCaiLiaoArr[ChoosedItem.addProbaLevel] / Mathf.Pow(2, temp));
-                person.probabilityArr[ChoosedItem.addProbaLevel] += ret;
+                int added = (int)(person.probabilityCaiLiaoArr[ChoosedItem.addProbaLevel] / Mathf.Pow(2, eatenTimes));
+                person.probabilityArr[ChoosedItem.addProbaLevel] += added;
                 LevelUpProbability.text = person.probabilityArr[person.fieldIndex + 1] + "%";
 
                 ItemUseConfirmPanel.SetActive(true);
-                ItemUseConfirmInfo.text = "晋阶" + person.fieldTextArr[ChoosedItem.addProbaLevel].Substring(0, 2) + "的概率提升了" + ret + "%";
+                ItemUseConfirmInfo.text = "晋阶" + person.fieldTextArr[ChoosedItem.addProbaLevel].Substring(0, 2) + "的概率提升了" + added + "%";
             }
             if (ChoosedItem.secondVariety == global::SecondVariety.one)
             {
@@ -524,16 +521,16 @@ public class ItemController : MonoBehaviour
     public bool CheckWuJiItemIfLearned(Item item)
     {
         Person person = Person.GetInstance();
-        bool flag = false;
+        bool learned = false;
         foreach (WuJiInfo info in person.wujiInfoList)
         {
             if (item.itsWuJi.wujiName.Equals(info.wuji.wujiName))
             {
-                flag = true;
+                learned = true;
                 break;
             }
         }
-        return flag;
+        return learned;
     }
 
     public void SetFirstButtonFunc()
@@ -573,7 +570,7 @@ public class ItemController : MonoBehaviour
     {
         int[] lingshi = new int[4];
         Person person = Person.GetInstance();
-        int num = 0;
+        int kindsFound = 0;
         for (int i = 0; i < person.storageList.Count; i++)
         {
             if (person.storageList[i].item.variety == Variety.HuoBi)
@@ -581,25 +578,25 @@ public class ItemController : MonoBehaviour
                 if (person.storageList[i].item.itemName.Equals("极品灵石"))
                 {
                     lingshi[0] = person.storageList[i].num;
-                    num++;
+                    kindsFound++;
 
                 }
                 else if (person.storageList[i].item.itemName.Equals("上品灵石"))
                 {
                     lingshi[1] = person.storageList[i].num;
-                    num++;
+                    kindsFound++;
                 }
                 else if (person.storageList[i].item.itemName.Equals("中品灵石"))
                 {
                     lingshi[2] = person.storageList[i].num;
-                    num++;
+                    kindsFound++;
                 }
                 else if (person.storageList[i].item.itemName.Equals("下品灵石"))
                 {
                     lingshi[3] = person.storageList[i].num;
-                    num++;
+                    kindsFound++;
                 }
-                if (num == 4)
+                if (kindsFound == 4)
                 {
                     break;
                 }
@@ -613,19 +610,19 @@ public class ItemController : MonoBehaviour
     {
         Person person = Person.GetInstance();
         int[] lingshi = GetLingShiArr();
-        int[] lingshi2 = new int[4];
-        long tempAmount = lingshi[0] * 10000000000L + lingshi[1] * 1000000L + lingshi[2] * 1000L + lingshi[3];
-        long tempAmount2 = ifAdd ? tempAmount + amount : tempAmount - amount;
-        lingshi2[0] = (int)(tempAmount2 / 10000000000);
-        lingshi2[1] = (int)((tempAmount2 - lingshi2[0] * 10000000000) / 1000000);
-        lingshi2[2] = (int)((tempAmount2 - lingshi2[0] * 10000000000 - lingshi2[1] * 1000000L) / 1000);
-        lingshi2[3] = (int)(tempAmount2 - lingshi2[0] * 10000000000 - lingshi2[1] * 1000000L - lingshi2[2] * 1000);
+        int[] newLingShi = new int[4];
+        long total = lingshi[0] * LingShiKind[0] + lingshi[1] * LingShiKind[1] + lingshi[2] * LingShiKind[2] + lingshi[3];
+        long newTotal = ifAdd ? total + amount : total - amount;
+        newLingShi[0] = (int)(newTotal / LingShiKind[0]);
+        newLingShi[1] = (int)((newTotal - newLingShi[0] * LingShiKind[0]) / LingShiKind[1]);
+        newLingShi[2] = (int)((newTotal - newLingShi[0] * LingShiKind[0] - newLingShi[1] * LingShiKind[1]) / LingShiKind[2]);
+        newLingShi[3] = (int)(newTotal - newLingShi[0] * LingShiKind[0] - newLingShi[1] * LingShiKind[1] - newLingShi[2] * LingShiKind[2]);
 
-        int num = 0;
-        bool flag0 = false;
-        bool flag1 = false;
-        bool flag2 = false;
-        bool flag3 = false;
+        int kindsFound = 0;
+        bool jiPinFound = false;
+        bool shangPinFound = false;
+        bool zhongPinFound = false;
+        bool xiaPinFound = false;
 
         for (int i = 0; i < person.storageList.Count; i++)
         {
@@ -633,82 +630,82 @@ public class ItemController : MonoBehaviour
             {
                 if (person.storageList[i].item.itemName.Equals("极品灵石"))
                 {
-                    flag0 = true;
-                    if (lingshi2[0] == 0)//全部用完
+                    jiPinFound = true;
+                    if (newLingShi[0] == 0)//全部用完
                     {
                         person.storageList.Remove(person.storageList[i]);
                         i--;//删除会有问题，回退
                     }
                     else
                     {
-                        person.storageList[i].num = lingshi2[0];
+                        person.storageList[i].num = newLingShi[0];
                     }
-                    num++;
+                    kindsFound++;
 
                 }
                 else if (person.storageList[i].item.itemName.Equals("上品灵石"))
                 {
-                    flag1 = true;
-                    if (lingshi2[1] == 0)//全部用完
+                    shangPinFound = true;
+                    if (newLingShi[1] == 0)//全部用完
                     {
                         person.storageList.Remove(person.storageList[i]);
                         i--;//删除会有问题，回退
                     }
                     else
                     {
-                        person.storageList[i].num = lingshi2[1];
+                        person.storageList[i].num = newLingShi[1];
                     }
-                    num++;
+                    kindsFound++;
                 }
                 else if (person.storageList[i].item.itemName.Equals("中品灵石"))
                 {
-                    flag2 = true;
-                    if (lingshi2[2] == 0)//全部用完
+                    zhongPinFound = true;
+                    if (newLingShi[2] == 0)//全部用完
                     {
                         person.storageList.Remove(person.storageList[i]);
                         i--;//删除会有问题，回退
                     }
                     else
                     {
-                        person.storageList[i].num = lingshi2[2];
+                        person.storageList[i].num = newLingShi[2];
                     }
-                    num++;
+                    kindsFound++;
                 }
                 else if (person.storageList[i].item.itemName.Equals("下品灵石"))
                 {
-                    flag3 = true;
-                    if (lingshi2[3] == 0)//全部用完
+                    xiaPinFound = true;
+                    if (newLingShi[3] == 0)//全部用完
                     {
                         person.storageList.Remove(person.storageList[i]);
                         i--;//删除会有问题，回退
                     }
                     else
                     {
-                        person.storageList[i].num = lingshi2[3];
+                        person.storageList[i].num = newLingShi[3];
                     }
-                    num++;
+                    kindsFound++;
                 }
-                if (num == 4)
+                if (kindsFound == 4)
                 {
                     break;
                 }
             }
         }
-        if (!flag0 && lingshi2[0] != 0)
+        if (!jiPinFound && newLingShi[0] != 0)
         {
-            AddItemToStorage(LingShiList[0], lingshi2[0], person.storageList);
+            AddItemToStorage(LingShiList[0], newLingShi[0], person.storageList);
         }
-        if (!flag1 && lingshi2[1] != 0)
+        if (!shangPinFound && newLingShi[1] != 0)
         {
-            AddItemToStorage(LingShiList[1], lingshi2[1], person.storageList);
+            AddItemToStorage(LingShiList[1], newLingShi[1], person.storageList);
         }
-        if (!flag2 && lingshi2[2] != 0)
+        if (!zhongPinFound && newLingShi[2] != 0)
         {
-            AddItemToStorage(LingShiList[2], lingshi2[2], person.storageList);
+            AddItemToStorage(LingShiList[2], newLingShi[2], person.storageList);
         }
-        if (!flag3 && lingshi2[3] != 0)
+        if (!xiaPinFound && newLingShi[3] != 0)
         {
-            AddItemToStorage(LingShiList[3], lingshi2[3], person.storageList);
+            AddItemToStorage(LingShiList[3], newLingShi[3], person.storageList);
         }
     }
 

@@ -33,7 +33,7 @@ public class ToBuyPanel : MonoBehaviour
 
     public GameObject WuQiVarietyText;
 
-    int[] arr = new int[4];
+    int[] lingshi = new int[4];
     public List<Item> DanYaoList = new List<Item>();
     public List<Item> WuQiList = new List<Item>();
     public List<Item> FuLuList = new List<Item>();
@@ -101,11 +101,11 @@ public class ToBuyPanel : MonoBehaviour
     }
     void ShowRemainLingShiAmount()
     {
-        arr = ItemController.instance.GetLingShiArr();
-        HuoBiA.text = arr[0].ToString();
-        HuoBiB.text = arr[1].ToString();
-        HuoBiC.text = arr[2].ToString();
-        HuoBiD.text = arr[3].ToString();
+        lingshi = ItemController.instance.GetLingShiArr();
+        HuoBiA.text = lingshi[0].ToString();
+        HuoBiB.text = lingshi[1].ToString();
+        HuoBiC.text = lingshi[2].ToString();
+        HuoBiD.text = lingshi[3].ToString();
     }
 
     public void ShowDanYaoPanel(bool b)
@@ -145,7 +145,6 @@ public class ToBuyPanel : MonoBehaviour
     }
     void BuyDanYaoThisLine(int i)
     {
-        Person per = Person.GetInstance();
         if(IfEnoughToBuy(DanYaoList[i]) == false)
         {
             NotEnoughToBuyPanel.SetActive(true);
@@ -159,7 +158,6 @@ public class ToBuyPanel : MonoBehaviour
     }
     void BuyWuQiThisLine(int i)
     {
-        Person per = Person.GetInstance();
         if (IfEnoughToBuy(WuQiList[i]) == false)
         {
             NotEnoughToBuyPanel.SetActive(true);
@@ -173,7 +171,6 @@ public class ToBuyPanel : MonoBehaviour
     }
     void BuyFuLuThisLine(int i)
     {
-        Person per = Person.GetInstance();
         if (IfEnoughToBuy(FuLuList[i]) == false)
         {
             NotEnoughToBuyPanel.SetActive(true);
@@ -208,24 +205,24 @@ public class ToBuyPanel : MonoBehaviour
         }
     }
 
-    bool IfEnoughToBuy(Item ite)
+    bool IfEnoughToBuy(Item item)
     {
-        long Num = arr[0] * 10000000000L + arr[1] * 1000000L + arr[2] * 1000L + arr[3];
-        if (ite.salePrice * ItemController.LingShiKind[ite.lingshiKind] <= Num )
+        long total = lingshi[0] * ItemController.LingShiKind[0] + lingshi[1] * ItemController.LingShiKind[1] + lingshi[2] * ItemController.LingShiKind[2] + lingshi[3];
+        if (item.salePrice * ItemController.LingShiKind[item.lingshiKind] <= total )
             return true;
         else
             return false;
     }
-    void BuyAndSubstractLingShiAmount(Item ite)
+    void BuyAndSubstractLingShiAmount(Item item)
     {
         Person per = Person.GetInstance();
 
-        long amount = ite.salePrice * ItemController.LingShiKind[ite.lingshiKind];
+        long amount = item.salePrice * ItemController.LingShiKind[item.lingshiKind];
         ItemController.instance.UpdateLingShiArr(amount, false);
 
         //物品添加到仓库
 
-        ItemController.AddItemToStorage(ite, 1, per.storageList);
+        ItemController.AddItemToStorage(item, 1, per.storageList);
       
 
     }

@@ -35,10 +35,10 @@ public class ToGetMessagePanel : MonoBehaviour
             BuyButtonArr[i].onClick.RemoveAllListeners();
             BuyButtonArr[i].onClick.AddListener(() =>
             {
-                int[] arr = ItemController.instance.GetLingShiArr();
-                long arrTotal = arr[0] * 10000000000L + arr[1] * 1000000L + arr[2] * 1000L + arr[3];
+                int[] lingshi = ItemController.instance.GetLingShiArr();
+                long total = lingshi[0] * ItemController.LingShiKind[0] + lingshi[1] * ItemController.LingShiKind[1] + lingshi[2] * ItemController.LingShiKind[2] + lingshi[3];
                 long needTotal = messageList[t].price * ItemController.LingShiKind[messageList[t].lingshiKind];
-                if (arrTotal < needTotal)
+                if (total < needTotal)
                 {
                     NotEnoughToBuyPanel.SetActive(true);
 

@@ -39,12 +39,12 @@ public class ToSalePanel : MonoBehaviour
                     if (toggArr[temp].isOn)
                     {
                         SaleNum.text = Amount.text;
-                        ShowRemainLingShiAmount();
+                        ShowSaleLingShiAmount();
                     }
                     else
                     {
                         SaleNum.text = "0";
-                        ShowRemainLingShiAmount();
+                        ShowSaleLingShiAmount();
                     }
                 }
                 );
@@ -56,7 +56,7 @@ public class ToSalePanel : MonoBehaviour
                 if(num >=10)
                 {
                     SaleNum.text = (num - 10).ToString();
-                    ShowRemainLingShiAmount();
+                    ShowSaleLingShiAmount();
                 }
 
             });
@@ -66,7 +66,7 @@ public class ToSalePanel : MonoBehaviour
                 if (num >= 1)
                 {
                     SaleNum.text = (num - 1).ToString();
-                    ShowRemainLingShiAmount();
+                    ShowSaleLingShiAmount();
                 }
 
 
@@ -78,7 +78,7 @@ public class ToSalePanel : MonoBehaviour
                 if (num + 1 <= max)
                 {
                     SaleNum.text = (num + 1).ToString();
-                    ShowRemainLingShiAmount();
+                    ShowSaleLingShiAmount();
                 }
 
             });
@@ -89,7 +89,7 @@ public class ToSalePanel : MonoBehaviour
                 if (num + 10 <= max)
                 {
                     SaleNum.text = (num + 10).ToString();
-                    ShowRemainLingShiAmount();
+                    ShowSaleLingShiAmount();
                 }
 
             });
@@ -104,7 +104,7 @@ public class ToSalePanel : MonoBehaviour
     private void OnEnable()
     {
         RefreshItemsByVariety();
-        ShowRemainLingShiAmount();
+        ShowSaleLingShiAmount();
     }
 
     void RefreshItemsByVariety()
@@ -132,7 +132,7 @@ public class ToSalePanel : MonoBehaviour
 
 
 
-    void ShowRemainLingShiAmount()
+    void ShowSaleLingShiAmount()
     {
         waitSaleItemList.Clear();
         waitSaleNumList.Clear();
@@ -151,16 +151,16 @@ public class ToSalePanel : MonoBehaviour
             }
         }
 
-        int[] Arr = new int[4];
-        Arr[0] = (int)(saleTotal / 10000000000);
-        Arr[1] = (int)((saleTotal - Arr[0] * 10000000000) / 1000000);
-        Arr[2] = (int)((saleTotal - Arr[0] * 10000000000 - Arr[1] * 1000000L) / 1000);
-        Arr[3] = (int)(saleTotal - Arr[0] * 10000000000 - Arr[1] * 1000000L - Arr[2] * 1000L);
+        int[] saleLingShi = new int[4];
+        saleLingShi[0] = (int)(saleTotal / ItemController.LingShiKind[0]);
+        saleLingShi[1] = (int)((saleTotal - saleLingShi[0] * ItemController.LingShiKind[0]) / ItemController.LingShiKind[1]);
+        saleLingShi[2] = (int)((saleTotal - saleLingShi[0] * ItemController.LingShiKind[0] - saleLingShi[1] * ItemController.LingShiKind[1]) / ItemController.LingShiKind[2]);
+        saleLingShi[3] = (int)(saleTotal - saleLingShi[0] * ItemController.LingShiKind[0] - saleLingShi[1] * ItemController.LingShiKind[1] - saleLingShi[2] * ItemController.LingShiKind[2]);
 
-        HuoBiA.text = Arr[0].ToString();
-        HuoBiB.text = Arr[1].ToString();
-        HuoBiC.text = Arr[2].ToString();
-        HuoBiD.text = Arr[3].ToString();
+        HuoBiA.text = saleLingShi[0].ToString();
+        HuoBiB.text = saleLingShi[1].ToString();
+        HuoBiC.text = saleLingShi[2].ToString();
+        HuoBiD.text = saleLingShi[3].ToString();
 
     }
 
@@ -186,7 +186,7 @@ public class ToSalePanel : MonoBehaviour
             AddLingShiToStorage();
             SaleSuccessPanel.SetActive(true);
             RefreshItemsByVariety();
-            ShowRemainLingShiAmount();
+            ShowSaleLingShiAmount();
         }
 
     }
@@ -197,7 +197,7 @@ public class ToSalePanel : MonoBehaviour
         {
             vari = Variety.CaiLiao;
             RefreshItemsByVariety();
-            ShowRemainLingShiAmount();
+            ShowSaleLingShiAmount();
         }
     }
     public void ChooseWuQiToSale(bool b)
@@ -206,7 +206,7 @@ public class ToSalePanel : MonoBehaviour
         {
             vari = Variety.WuQi;
             RefreshItemsByVariety();
-            ShowRemainLingShiAmount();
+            ShowSaleLingShiAmount();
         }
     }
     public void ChooseWuJiToSale(bool b)
@@ -215,7 +215,7 @@ public class ToSalePanel : MonoBehaviour
         {
             vari = Variety.WuJi;
             RefreshItemsByVariety();
-            ShowRemainLingShiAmount();
+            ShowSaleLingShiAmount();
          }
     }
 }
