@@ -288,7 +288,7 @@ public class PanelBuGaoGuangChang : MonoBehaviour
 
 
         //排序不影响后续比赛，允许换位
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < size; i++)
         {
             RankingText[i * 4].text = pointArr[i].enemy.enemyName;
 
@@ -870,11 +870,10 @@ public class PanelBuGaoGuangChang : MonoBehaviour
 
             var button = ConfirmPanel.transform.Find("Info/ConfirmButton").GetComponent<Button>();
 
-            int temp = i;
             button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() =>
             {
-                ClickConfirmTaskButton(temp);
+                ClickConfirmTaskButton(i);
             });
         }
     }
