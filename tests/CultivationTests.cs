@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 灵气修炼（J8）与突破（J9）
+// 灵气修炼与突破
 public class CultivationTests : Game
 {
     private static Person Realm(int index, long current, long speed)

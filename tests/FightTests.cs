@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J21 战斗：从妖兽、傀儡阁、外门弟子、宗门大比开战，一息一息地交手
+// 战斗：从妖兽、傀儡阁、外门弟子、宗门大比开战，一息一息地交手
 public class FightTests : Game
 {
     // 护盾 = 灵气 × 5%，每息普通攻击 = 灵气 × 0.5%，体魄 × 5

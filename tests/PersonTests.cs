@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 属性（J10）、武技（J11）、功法（J12）
+// 属性、武技、功法
 public class PersonTests : Game
 {
     private static Person Setup(params WuJiInfo[] wuji)

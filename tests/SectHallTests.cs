@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SectTests;
 
-// 宗门各殿：武技阁（J25）、功德殿（J26）、傀儡阁（J27）、弟子（J28）
+// 宗门各殿：武技阁、功德殿、傀儡阁、弟子
 public class SectHallTests : Game
 {
     private const string WuJiDetail = "Panel_WuJiGe/DescriptionPanel/Description/";

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 宗门：倒计时、玉牌、晋升奖励（J22），宗门任务（J23），宗门大比（J24）
+// 宗门：倒计时、玉牌、晋升奖励，宗门任务，宗门大比
 public class SectTests : Game
 {
     internal static Person EnterSect(int month, int day, int rank = 1)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// 按种类列出、物品详情（J13），使用物品（J14）
+// 按种类列出、物品详情，使用物品
 public class StorageTests : Game
 {
     private static string Slots()

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 秘境（J18）、游荡的妖兽（J19）、九重天（J20）
+// 秘境、游荡的妖兽、九重天
 public class WildTests : Game
 {
     private const string XueSe = "FirstOutside/event/MiJing0003755005013/";

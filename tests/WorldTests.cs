@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-// 世界地图（J15）、搜寻（J16）、事件（J17）
+// 世界地图、搜寻、事件
 public class WorldTests : Game
 {
     // 点入口按钮，再点确认前往（Unity 里点一下开关即翻转一次）
